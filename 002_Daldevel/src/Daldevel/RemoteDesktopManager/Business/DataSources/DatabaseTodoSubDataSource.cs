@@ -28,6 +28,19 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         private const string UPDATE_TODO = "\nUPDATE {0}Todo\nSET \n    DueDate = ?\n    ,Name = ?\n    ,Priority = ?\n    ,Data = ?\n    ,UserInfoID = ?\n    ,SecurityGroup = ?\n    ,ClosedDate = ?\n    ,IsPrivate = ?\n    ,CustomField1 = ?\n    ,CustomField2 = ?\n    ,CustomField3 = ?\n    ,Comment = ?\n    ,Status = ?\n    ,AssignedToUserID = ?\n    ,ModifiedDate = ?\n    ,ModifiedUsername = ?\n    ,ModifiedLoggedUserName = ?\n WHERE ID = ?";
 
+        /// <summary>
+        /// Every column that TodoEntity.FromDataRow reads. It ends with a line break because the
+        /// WHERE clause is appended to it.
+        /// </summary>
+        private const string SELECT_TODO = "\nSELECT ID\n    ,ConnectionID\n    ,DueDate\n    ,Name\n    ,Priority\n    ,Data\n    ,ClosedDate\n    ,IsPrivate\n    ,CustomField1\n    ,CustomField2\n    ,CustomField3\n    ,Comment\n    ,Status\n    ,AssignedToUserID\n    ,CreationDate\nFROM {0}Todo\n";
+
+        private const string DELETE_TODO_FROM_CONNECTIONID = "DELETE FROM {0}Todo WHERE ConnectionID = @ConnectionID;";
+
+        /// <summary>
+        /// Counts the to-dos with the ID.
+        /// </summary>
+        private const string NotificationExists = "SELECT COUNT(*) FROM {0}Todo WHERE ID = @ID;";
+
         /// <inheritdoc />
         public override bool IsSupported
         {
@@ -83,7 +96,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             {
                 prms.Add(DataSource.CreateParameter("@ConnectionID", DataSource.GetGuidValue(
                 todoFilter.ConnectionID)));
-                wheres.Add("ConnectionID = @ID");
+                wheres.Add("ConnectionID = @ConnectionID");
             }
 
             // One equality test for a single owner, or an IN list for several. With three owners

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
+{
+    /// <summary>
+    /// The to-dos of a MariaDB/MySQL data source.
+    /// </summary>
+    public class MySQLTodoSubDataSource : DatabaseTodoSubDataSource
+    {
+    }
+}
