@@ -35,7 +35,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         public RDP(AssetEntry assetEntry) : base(assetEntry)
         {
             // All stops at the first unrecognised key, so properties after it stay at their
-            // defaults; "!NwLvlAuth" is not read here.
+            // defaults.
             assetEntry.Properties.All(p =>
                 {
                     switch (p.PropertyDefinitionKey)
@@ -57,6 +57,9 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                             break;
                         case "!AdminMode":
                             AdminMode = p.BooleanValues.First();
+                            break;
+                        case "!NwLvlAuth":
+                            EnableNetworkLevelAuthentication = p.BooleanValues.First();
                             break;
                         default:
                             // Ends the walk over the record's properties.

@@ -51,7 +51,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                     case "!ProxyHostPort":
                         ProxyHostPort = p.IntegerValues.First();
                         break;
-                    case "!ProxyDnsLookup":
+                    case "!ProxyDnsLookupT":
                         ProxyDnsLookup = p.IntegerValues.First();
                         break;
                     case "!Host":
@@ -60,22 +60,22 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                     case "!ProxyHost":
                         ProxyHost = p.StringValues.First();
                         break;
-                    case "!ProxyUsername":
+                    case "!ProxyUserName":
                         ProxyUsername = p.StringValues.First();
                         break;
-                    case "!ProxyPassword":
+                    case "!ProxyPwd":
                         ProxyPassword = p.StringValues.First();
                         break;
-                    case "!ProxyExcludedHosts":
+                    case "!ProxyExcludedHo":
                         ProxyExcludedHosts = p.StringValues.First();
                         break;
-                    case "!ProxyCommand":
+                    case "!ProxyTelnetComm":
                         ProxyCommand = p.StringValues.First();
                         break;
                     case "!HostPort":
                         HostPort = p.IntegerValues.First();
                         break;
-                    case "!ProxyIncludeLocaleHostConnection":
+                    case "!ProxyLocalHostC":
                         ProxyIncludeLocaleHostConnection = p.BooleanValues.First();
                         break;
                     case "!AlwaysAskForPas":

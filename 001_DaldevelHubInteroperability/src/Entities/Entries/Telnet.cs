@@ -48,17 +48,13 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         case "!ProxyUsername":
                             ProxyUsername = p.StringValues.First();
                             break;
-                        // The keys read here differ from the ones written in ToAsset ("!ProxyPwd",
-                        // "!ProxyExclusion", "!AlwaysAskForPw", "!ProxyIncludeLoc",
-                        // "!ProxyConCmd"), so records written by ToAsset hit the default case at
-                        // those properties.
-                        case "!ProxyPassword":
+                        case "!ProxyPwd":
                             ProxyPassword = p.StringValues.First();
                             break;
-                        case "!ProxyExcludedHosts":
+                        case "!ProxyExclusion":
                             ProxyExcludedHosts = p.StringValues.First();
                             break;
-                        case "!ProxyCommand":
+                        case "!ProxyConCmd":
                             ProxyCommand = p.StringValues.First();
                             break;
                         case "!HostPort":
@@ -73,10 +69,10 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         case "!ProxyDnsLookup":
                             ProxyDnsLookup = p.IntegerValues.First();
                             break;
-                        case "!AlwaysAskForPas":
+                        case "!AlwaysAskForPw":
                             AlwaysAskForPassword = p.BooleanValues.First();
                             break;
-                        case "!ProxyIncludeLocaleHostConnection":
+                        case "!ProxyIncludeLoc":
                             ProxyIncludeLocaleHostConnection = p.BooleanValues.First();
                             break;
                         default:

@@ -1,0 +1,7 @@
+namespace Daldevel.Hub.Interoperability.Common
+{
+    public class InfoMultipleDataEntity<T> : BaseResultEntity
+    {
+        public T[] Data { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.Hub.Interoperability.Common
+{
+    public enum PasswordQualityEstimator
+    {
+        Block
+    }
+}

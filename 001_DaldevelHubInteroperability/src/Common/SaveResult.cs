@@ -1,0 +1,11 @@
+namespace Daldevel.Hub.Interoperability.Common
+{
+    public enum SaveResult
+    {
+        Success,
+        Failure,
+        Error,
+        InstanceError,
+        ErrorParsingResult
+    }
+}

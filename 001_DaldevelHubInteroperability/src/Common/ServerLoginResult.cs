@@ -1,0 +1,8 @@
+namespace Daldevel.Hub.Interoperability.Common
+{
+    public enum ServerLoginResult
+    {
+        Success,
+        Deny
+    }
+}
