@@ -1,0 +1,9 @@
+using Foundation;
+
+namespace Client
+{
+    public static class AppkitConstants
+    {
+        public static readonly NSString NSContinuouslyUpdatesValueBindingOption = new NSString("NSContinuouslyUpdatesValue");
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client
+{
+    public static class FoundationConstants
+    {
+        public const string NSDefaultRunLoopMode = "kCFRunLoopDefaultMode";
+    }
+}

@@ -1,0 +1,12 @@
+using Foundation;
+
+namespace Client
+{
+    public static class NSArrayExtensions
+    {
+        public static T[] ToManagedArray<T>(this NSArray array) where T : NSObject
+        {
+            return NSArray.FromArray<T>(array);
+        }
+    }
+}
