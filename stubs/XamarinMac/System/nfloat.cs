@@ -1,15 +1,16 @@
-// Stand-in for Xamarin.Mac's System.nfloat: the native floating-point type, held as a double.
+// Stand-in for Xamarin.Mac's System.nfloat: the native floating-point type, held as a double. Mono
+// treats System.nfloat of an assembly named Xamarin.Mac as a native type whose value is the field v.
 using System.Globalization;
 
 namespace System
 {
     public struct nfloat
     {
-        private readonly double value;
+        private readonly double v;
 
         public nfloat(double value)
         {
-            this.value = value;
+            this.v = value;
         }
 
         public static implicit operator nfloat(double value)
@@ -19,12 +20,12 @@ namespace System
 
         public static implicit operator double(nfloat value)
         {
-            return value.value;
+            return value.v;
         }
 
         public override string ToString()
         {
-            return this.value.ToString(CultureInfo.InvariantCulture);
+            return this.v.ToString(CultureInfo.InvariantCulture);
         }
     }
 }
