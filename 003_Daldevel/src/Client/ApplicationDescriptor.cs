@@ -6,12 +6,9 @@ namespace Client
     /// <summary>
     /// What the framework needs to know of the application it runs.
     /// </summary>
-    public class ApplicationDescriptor
+    public abstract class ApplicationDescriptor
     {
-        public virtual string Name
-        {
-            get { return "Client"; }
-        }
+        public abstract string Name { get; }
 
         /// <summary>
         /// The folder of the user's data for this application (log, crash events).

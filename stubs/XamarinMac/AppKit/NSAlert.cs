@@ -1,6 +1,6 @@
-// Stand-in for Xamarin.Mac's AppKit.NSAlert: a panel with the message, the informative text and its
-// buttons (text fields and buttons of its content view); RunModal runs it as a modal window and
-// returns 1000 + the index of the button clicked (NSAlertFirstButtonReturn is 1000).
+// Stand-in for Xamarin.Mac's AppKit.NSAlert: a panel whose content view holds the message (a text
+// field) and the buttons; RunModal runs it as a modal window and returns 1000 + the index of the
+// button clicked (NSAlertFirstButtonReturn is 1000).
 using System.Collections.Generic;
 using Foundation;
 using ObjCRuntime;
@@ -11,15 +11,12 @@ namespace AppKit
     {
         private readonly NSTextField messageField = new NSTextField();
 
-        private readonly NSTextField informativeField = new NSTextField();
-
         private readonly List<NSButton> buttons = new List<NSButton>();
 
         public NSAlert()
         {
             this.Window = new NSPanel { ContentView = new NSView() };
             this.Window.ContentView.AddSubview(this.messageField);
-            this.Window.ContentView.AddSubview(this.informativeField);
         }
 
         public NSWindow Window { get; }
@@ -28,12 +25,6 @@ namespace AppKit
         {
             get { return this.messageField.StringValue; }
             set { this.messageField.StringValue = value; }
-        }
-
-        public string InformativeText
-        {
-            get { return this.informativeField.StringValue; }
-            set { this.informativeField.StringValue = value; }
         }
 
         public NSButton AddButton(string title)

@@ -2,7 +2,7 @@
 // queues an event; Run (and Main) tells the delegate the application has launched, then dispatches
 // the queued events and returns when none is left. RunModalForWindow dispatches the events for the
 // modal window, its sheets and the application (others are dropped, as a modal session ignores
-// them) until StopModal; when no event is left it ends as cancelled, as if the window were closed.
+// them) until StopModalWithCode; when no event is left it ends as cancelled, as if the window were closed.
 // Terminate tells the delegate, ends every loop and drops what is queued; the process itself goes
 // on, and Terminated records that it happened. Sheets end by sending their did-end selector to the
 // modal delegate.
@@ -67,7 +67,7 @@ namespace AppKit
         {
             this.Terminated = false;
             this.Running = true;
-            this.Delegate?.DidFinishLaunching(new NSNotification("NSApplicationDidFinishLaunchingNotification", this));
+            this.Delegate?.DidFinishLaunching(new NSNotification("NSApplicationDidFinishLaunchingNotification"));
             NSEvent theEvent;
             while (this.Running && (theEvent = this.NextEvent((NSEventMask)ulong.MaxValue, NSDate.DistantFuture, "kCFRunLoopDefaultMode", true)) != null)
             {
@@ -152,11 +152,6 @@ namespace AppKit
             return session.Code;
         }
 
-        public void StopModal()
-        {
-            this.StopModalWithCode((long)NSModalResponse.Stop);
-        }
-
         public void StopModalWithCode(long returnCode)
         {
             if (this.modalSessions.Count > 0)
@@ -169,7 +164,7 @@ namespace AppKit
 
         public void Terminate(NSObject sender)
         {
-            this.Delegate?.WillTerminate(new NSNotification("NSApplicationWillTerminateNotification", this));
+            this.Delegate?.WillTerminate(new NSNotification("NSApplicationWillTerminateNotification"));
             foreach (var session in this.modalSessions)
             {
                 session.Stopped = true;
@@ -187,10 +182,6 @@ namespace AppKit
         {
             this.sheets[sheet] = new SheetSession { DocWindow = docWindow, Delegate = modalDelegate, DidEndSelector = didEndSelector, ContextInfo = contextInfo };
             sheet.SheetParent = docWindow;
-            if (docWindow != null)
-            {
-                docWindow.AttachedSheet = sheet;
-            }
             sheet.MakeKeyAndOrderFront(this);
         }
 
@@ -203,11 +194,7 @@ namespace AppKit
             }
             this.sheets.Remove(sheet);
             sheet.SheetParent = null;
-            if (session.DocWindow != null)
-            {
-                session.DocWindow.AttachedSheet = null;
-                session.DocWindow.MakeKeyAndOrderFront(this);
-            }
+            session.DocWindow?.MakeKeyAndOrderFront(this);
             if (session.Delegate != null && session.DidEndSelector != null)
             {
                 KeyValueCoding.Send(session.Delegate, session.DidEndSelector.Name, sheet, returnCode, session.ContextInfo);

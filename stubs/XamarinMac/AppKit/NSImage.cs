@@ -13,15 +13,13 @@ namespace AppKit
 
         public string FileName { get; }
 
-        public string Name { get; private set; }
-
         /// <summary>
         /// The image of that name in the main bundle's resources ("name" or "name.png"), or null.
         /// </summary>
         public static NSImage ImageNamed(string name)
         {
             var path = NSBundle.MainBundle.PathForResource(name, null) ?? NSBundle.MainBundle.PathForResource(name, "png");
-            return path == null ? null : new NSImage(path) { Name = name };
+            return path == null ? null : new NSImage(path);
         }
     }
 }

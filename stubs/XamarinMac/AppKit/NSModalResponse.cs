@@ -5,7 +5,6 @@ namespace AppKit
     {
         OK = 1,
         Cancel = 0,
-        Stop = -1000,
         Abort = -1001,
     }
 }

@@ -32,8 +32,6 @@ namespace AppKit
 
         public bool IsVisible { get; private set; }
 
-        public NSWindow AttachedSheet { get; internal set; }
-
         public NSWindow SheetParent { get; internal set; }
 
         public void MakeKeyAndOrderFront(NSObject sender)

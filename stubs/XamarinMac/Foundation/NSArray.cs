@@ -20,11 +20,6 @@ namespace Foundation
             this.items = items;
         }
 
-        public nuint Count
-        {
-            get { return (nuint)this.items.Length; }
-        }
-
         public static NSArray FromNSObjects(params NSObject[] items)
         {
             return new NSArray((NSObject[])items.Clone());

@@ -11,11 +11,6 @@ namespace Foundation
         {
         }
 
-        public int Count
-        {
-            get { return this.items.Count; }
-        }
-
         /// <summary>
         /// The object under the key, or null when there is none.
         /// </summary>

@@ -3,14 +3,11 @@ namespace Foundation
 {
     public class NSNotification : NSObject
     {
-        internal NSNotification(string name, NSObject obj)
+        internal NSNotification(string name)
         {
             this.Name = name;
-            this.Object = obj;
         }
 
         public string Name { get; }
-
-        public NSObject Object { get; }
     }
 }

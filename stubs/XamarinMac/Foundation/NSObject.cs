@@ -6,7 +6,6 @@
 // round too. Nothing runs on another thread: InvokeOnMainThread runs the action at once.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using ObjCRuntime;
 
 namespace Foundation
@@ -57,16 +56,6 @@ namespace Foundation
         public void InvokeOnMainThread(Action action)
         {
             action();
-        }
-
-        public virtual NSObject ValueForKey(NSString key)
-        {
-            return KeyValueCoding.ToNSObject(KeyValueCoding.GetValue(this, key));
-        }
-
-        public virtual NSObject ValueForKeyPath(NSString keyPath)
-        {
-            return KeyValueCoding.ToNSObject(KeyValueCoding.GetValue(this, keyPath));
         }
 
         public virtual void SetValueForKey(NSObject value, NSString key)
@@ -127,15 +116,6 @@ namespace Foundation
             var bound = new Binding { Target = this, Name = binding, Observable = observable, KeyPath = keyPath };
             this.bindings.Add(bound);
             observable.AddObserver(bound, new NSString(keyPath), NSKeyValueObservingOptions.Initial | NSKeyValueObservingOptions.New, IntPtr.Zero);
-        }
-
-        public virtual void Unbind(NSString binding)
-        {
-            foreach (var bound in this.bindings.Where(b => b.Name == binding).ToArray())
-            {
-                bound.Observable.RemoveObserver(bound, bound.KeyPath, IntPtr.Zero);
-                this.bindings.Remove(bound);
-            }
         }
 
         /// <summary>

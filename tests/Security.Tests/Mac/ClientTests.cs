@@ -1,10 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using AppKit;
 using Daldevel.RemoteDesktopManager;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using RemoteDesktopManager;
@@ -14,17 +16,21 @@ using LogService = Daldevel.RemoteDesktopManager.Kernel.LogService;
 
 namespace Security.Tests.Mac
 {
-    [Collection("Mac client")]
-    public class ClientTests
+    [Collection(MacClientCollection.Name)]
+    public class ClientTests : IClassFixture<MariaDbFixture>
     {
-        public ClientTests()
+        private readonly MariaDbFixture database;
+
+        public ClientTests(MariaDbFixture database)
         {
+            this.database = database;
             Person.StartsAfresh();
         }
 
         [Fact]
         public void MainSetsTheVariablesRegistersTheServicesAndRunsUntilNoEventIsLeft()
         {
+            Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, null);
             RegistrationService.IsFreeEdition = false;
             var dispatched = false;
             Person.Does(null, () => dispatched = true);
@@ -38,6 +44,40 @@ namespace Security.Tests.Mac
             Assert.True(RegistrationService.IsFreeEdition);
             Assert.True(RegistrationService.LicenseNotExpired);
             Assert.True(dispatched);
+            Assert.Null(((AppDelegate)NSApplication.SharedApplication.Delegate).DataSource);
+        }
+
+        [Fact]
+        public void TheProgramStartsAndExits()
+        {
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RemoteDesktopManager.exe") + "\" -psn_0_1") { UseShellExecute = false, RedirectStandardError = true };
+            start.EnvironmentVariables.Remove(MySQLConnectionDataSource.ConnectionStringSetting);
+            using (var program = Process.Start(start))
+            {
+                var log = program.StandardError.ReadToEnd();
+
+                Assert.True(program.WaitForExit(60000));
+                Assert.True(program.ExitCode == 0, log);
+                Assert.Contains("com.daldevel.RemoteDesktopManager.free: services registered", log);
+            }
+        }
+
+        [Fact]
+        public void MainOpensTheDataSourceTheSettingNames()
+        {
+            Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, this.database.ConnectionString);
+            try
+            {
+                MacClient.Main(new string[0]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, null);
+            }
+
+            var dataSource = ((AppDelegate)NSApplication.SharedApplication.Delegate).DataSource;
+            Assert.Equal(this.database.ConnectionString, dataSource.ConnectionString);
+            Assert.False(dataSource.Todo.TodoExists(Guid.NewGuid()));
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace Security.Tests.Mac
     /// The user's store gets an identity (a certificate with its private key) and a certificate
     /// without one for each test, and loses them afterwards.
     /// </summary>
-    [Collection("Mac client")]
+    [Collection(MacClientCollection.Name)]
     public class SecurityProviderCertificateTests : IDisposable
     {
         private readonly X509Certificate2 identity = new X509Certificate2(DataFile("identity.pfx"), "test", X509KeyStorageFlags.Exportable);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Security.Tests.Mac
 {
-    [Collection("Mac client")]
+    [Collection(MacClientCollection.Name)]
     public class SecurityProviderSharePasswordTests
     {
         public SecurityProviderSharePasswordTests()
