@@ -7,7 +7,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     /// A data source kept in a database. Each command runs on a connection of its own, or on the
     /// connection of the transaction it is given.
     /// </summary>
-    public abstract class DatabaseConnectionDataSource
+    public abstract class DatabaseConnectionDataSource : ConnectionDataSource
     {
         /// <summary>
         /// Put in front of every table name.
@@ -17,7 +17,13 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             get { return string.Empty; }
         }
 
-        public TodoSubDataSource Todo { get; protected set; }
+        /// <inheritdoc />
+        public override bool IsAdvancedDataSource
+        {
+            get { return true; }
+        }
+
+        public DatabaseAttachmentSubDataSource Attachment { get; protected set; }
 
         /// <summary>
         /// A parameter of the database's provider; null is sent as NULL.

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ConnectionTools
+    {
+        public bool IntelAMTIsSupported { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Where a document keeps its data.
+    /// </summary>
+    public enum DocumentDataMode
+    {
+        Blob,
+        Link
+    }
+}

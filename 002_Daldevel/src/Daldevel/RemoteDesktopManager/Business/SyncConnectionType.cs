@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The source a synchronizer entry reads.
+    /// </summary>
+    public enum SyncConnectionType
+    {
+        None
+    }
+}
