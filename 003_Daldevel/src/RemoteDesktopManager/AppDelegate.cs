@@ -1,6 +1,7 @@
 using System;
 using AppKit;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
 using Foundation;
 
 namespace RemoteDesktopManager
@@ -13,19 +14,16 @@ namespace RemoteDesktopManager
         public string[] Arguments { get; set; }
 
         /// <summary>
-        /// The data source opened at launch, if the settings name one.
-        /// </summary>
-        public MySQLConnectionDataSource DataSource { get; private set; }
-
-        /// <summary>
-        /// Opens the MariaDB data source whose connection string the RDM_DATASOURCE setting holds.
+        /// Opens the MariaDB data source whose connection string the RDM_DATASOURCE setting holds, if
+        /// any, as the application's data source.
         /// </summary>
         public override void DidFinishLaunching(NSNotification notification)
         {
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting)))
             {
-                this.DataSource = new MySQLConnectionDataSource();
-                this.DataSource.Open();
+                var dataSource = new MySQLConnectionDataSource();
+                dataSource.Open();
+                DataSourceManager.DataSource = dataSource;
             }
         }
     }

@@ -31,6 +31,7 @@ namespace Security.Tests.Mac
         public void MainSetsTheVariablesRegistersTheServicesAndRunsUntilNoEventIsLeft()
         {
             Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, null);
+            DataSourceManager.DataSource = null;
             RegistrationService.IsFreeEdition = false;
             var dispatched = false;
             Person.Does(null, () => dispatched = true);
@@ -44,7 +45,7 @@ namespace Security.Tests.Mac
             Assert.True(RegistrationService.IsFreeEdition);
             Assert.True(RegistrationService.LicenseNotExpired);
             Assert.True(dispatched);
-            Assert.Null(((AppDelegate)NSApplication.SharedApplication.Delegate).DataSource);
+            Assert.Null(DataSourceManager.DataSource);
         }
 
         [Fact]
@@ -75,9 +76,10 @@ namespace Security.Tests.Mac
                 Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, null);
             }
 
-            var dataSource = ((AppDelegate)NSApplication.SharedApplication.Delegate).DataSource;
+            var dataSource = (MySQLConnectionDataSource)DataSourceManager.DataSource;
             Assert.Equal(this.database.ConnectionString, dataSource.ConnectionString);
             Assert.False(dataSource.Todo.TodoExists(Guid.NewGuid()));
+            DataSourceManager.DataSource = null;
         }
 
         [Fact]
