@@ -72,9 +72,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         public CheckOutMode CheckOutMode { get; set; }
 
         /// <summary>
-        /// The user who holds the entry checked out; empty when nobody does.
+        /// The name of the user who holds the entry checked out; null when nobody does.
         /// </summary>
-        public Guid CheckOutUserID { get; set; }
+        public string CheckOutUserName { get; set; }
 
         /// <summary>
         /// The ID of the credential entry the session takes its credentials from.

@@ -116,7 +116,10 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return !notSessions.Contains(type);
         }
 
-        internal static bool SupportLogOff(ConnectionType type)
+        /// <summary>
+        /// A session on a terminal server, which can be logged off.
+        /// </summary>
+        internal static bool IsRemoteDesktop(ConnectionType type)
         {
             return rdp.Contains(type);
         }

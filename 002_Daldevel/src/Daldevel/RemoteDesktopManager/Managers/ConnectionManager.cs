@@ -53,7 +53,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static bool CanLogOffConnections(Connection[] connections)
         {
-            return connections.Any(c => OpenedConnectionManager.IsOpened(c) && ConnectionTypeService.SupportLogOff(c.ConnectionType));
+            return connections.Any(c => OpenedConnectionManager.IsOpened(c) && ConnectionTypeService.IsRemoteDesktop(c.ConnectionType));
         }
     }
 }

@@ -134,7 +134,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
             var user = new UserInfo
             {
-                ID = Guid.Parse((string)row["ID"]),
+                ID = new Guid(row["ID"].ToString()),
                 Name = name,
                 IsAdministrator = Convert.ToBoolean(row["IsAdministrator"]),
                 CanAdd = Convert.ToBoolean(row["CanAdd"]),

@@ -1,0 +1,321 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Kernel;
+using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.RemoteDesktopManager.Services;
+using MySqlConnector;
+using Xunit;
+
+namespace Security.Tests.Menu
+{
+    /// <summary>
+    /// The session context menu over entries saved in the MariaDB data source, opened from
+    /// RDM_DATASOURCE as the program opens it.
+    /// </summary>
+    [Collection(MariaDbFixture.Collection)]
+    public class SessionMenuManagerTests : IDisposable
+    {
+        private readonly MariaDbFixture database;
+
+        private readonly List<Connection> opened = new List<Connection>();
+
+        public SessionMenuManagerTests(MariaDbFixture database)
+        {
+            this.database = database;
+            database.Execute("DROP TABLE IF EXISTS rdm.Connections, rdm.DataSourceSettings, rdm.UserInfo, rdm.UserRoleRight");
+            OptionManager.Options = new Options();
+            PolicyManager.Policy = new Policy();
+            RegistrationService.IsFreeEdition = true;
+            ApplicationService.IsRemoteDesktopManager = true;
+        }
+
+        public void Dispose()
+        {
+            this.opened.ForEach(OpenedConnectionManager.Closed);
+            DataSourceManager.DataSource = null;
+            this.database.Execute("DROP TABLE IF EXISTS rdm.Connections, rdm.DataSourceSettings, rdm.UserInfo, rdm.UserRoleRight");
+        }
+
+        [Fact]
+        public void SingleRdpSessionOpensEditsAndCopiesHostAndPasswordWithoutDataEntryItems()
+        {
+            this.Open(Rdp("Web01", "Servers"));
+
+            var menu = Menu(new ConnectionSelection(Find("Web01")));
+
+            AssertShown(menu.MnuOpenConnection, menu.MnuEditConnection, menu.MnuOpenConsoleConnection, menu.MnuClipboardHost, menu.MnuClipboardPassword, menu.MnuPasswordView, menu.MnuRenameConnection, menu.MnuDeleteConnection, menu.MnuCloneConnection);
+            Assert.True(menu.MnuClipboardUserName.Enabled);
+            Assert.True(menu.MnuClipboardDomain.Visible);
+            Assert.Equal("Edit Entry", menu.MnuEditConnection.Text);
+            AssertHidden(menu.MnuDataEntryOpenUrl, menu.MnuDataEntryCopyPassword, menu.MnuDataEntryCopyUserNameAndPassword, menu.MnuDataEntryPasswordView, menu.SepDataEntry, menu.MnuOpenNoConsoleConnection, menu.MnuSortEntries, menu.MnuClose);
+
+            // Once its session is open embedded, it can be focused, closed and reconnected.
+            this.Opened(Find("Web01"), true);
+            menu.SetControlStates();
+            AssertShown(menu.MnuFocus, menu.MnuClose, menu.MnuReconnect, menu.MnuLogOff);
+        }
+
+        [Fact]
+        public void DataEntryWithUrlOffersTheUrlAndItsCredentialsButNoSessionItems()
+        {
+            var entry = Entry("Intranet", DataEntryConnectionType.Web);
+            var onePassword = Entry("Imported", DataEntryConnectionType.OnePasswordPassword);
+            this.Open(entry, onePassword);
+
+            var menu = Menu(new ConnectionSelection(Find("Intranet")));
+
+            AssertShown(menu.MnuDataEntryOpenUrl, menu.MnuDataEntryExternalView, menu.MnuDataEntryCopyUserName, menu.MnuDataEntryCopyPassword, menu.MnuDataEntryCopyUserNameAndPassword, menu.MnuDataEntryPasswordView);
+            AssertHidden(menu.MnuOpenConnection, menu.MnuOpen, menu.MnuRunTypingMacro, menu.MnuClose, menu.MnuFocus, menu.MnuRenameConnection, menu.MnuClipboardPassword, menu.MnuToolsGroup, menu.MnuPasswordView);
+
+            // Copying the user name only leaves out the combined copy.
+            OptionManager.Options.CredentialCopyOption = CredentialCopyOptionMode.CopyUserName;
+            menu.SetControlStates();
+            Assert.False(menu.MnuDataEntryCopyUserNameAndPassword.Visible);
+            Assert.True(menu.MnuDataEntryCopyUserName.Visible);
+
+            var imported = Menu(new ConnectionSelection(Find("Imported")));
+            Assert.False(imported.MnuDataEntryOpenUrl.Visible);
+            Assert.False(imported.MnuDataEntryCopyPassword.Visible);
+        }
+
+        [Fact]
+        public void GroupAndMultipleSelectionOfferGroupAndBatchEditItems()
+        {
+            var group = new Connection { Name = "Servers", Group = "Servers", ConnectionType = ConnectionType.Group };
+            this.Open(group, Rdp("Web01", "Servers"), Rdp("Web02", "Servers\\Web"), Entry("Intranet", DataEntryConnectionType.Web));
+            this.Opened(Find("Web01"), true);
+            this.Opened(Find("Web02"), false);
+
+            var groupMenu = Menu(ConnectionSelection.OfGroup("Servers"));
+            AssertShown(groupMenu.MnuCloseAll, groupMenu.MnuSortEntries, groupMenu.MnuBatchEditGeneral, groupMenu.MnuBatchEditChangeCredential, groupMenu.MnuRenameConnection, groupMenu.MnuEditConnection);
+            Assert.True(groupMenu.MnuLogOffAll.Visible && groupMenu.MnuLogOffAll.Enabled);
+            Assert.Equal("Edit Group", groupMenu.MnuEditConnection.Text);
+            AssertHidden(groupMenu.MnuCreateGroupShortcut, groupMenu.MnuClipboardUrl);
+
+            var many = Menu(new ConnectionSelection(Find("Web01"), Find("Web02")));
+            AssertShown(many.MnuBatchEditGeneral, many.MnuBatchEditSession, many.MnuBatchEditBatchActions, many.MnuLogOff);
+            AssertHidden(many.MnuSortEntries, many.MnuCloseAll, many.MnuRunTypingMacro);
+            Assert.False(many.MnuRenameConnection.Enabled);
+            Assert.Equal("Delete 2 Entries", many.MnuDeleteConnection.Text);
+
+            // Log off on several remote desktops can be turned off by the options.
+            OptionManager.Options.RDPLogOffDisableOnMultipleSelection = true;
+            many.SetControlStates();
+            Assert.False(many.MnuLogOff.Visible);
+
+            // A session among data entries is no batch of sessions.
+            var mixed = Menu(new ConnectionSelection(Find("Web01"), Find("Intranet")));
+            Assert.True(mixed.MnuBatchEditGeneral.Enabled);
+            Assert.False(mixed.MnuBatchEditSession.Enabled);
+        }
+
+        [Fact]
+        public void WithoutDataSourceTheStatesAreLeftAsTheyWere()
+        {
+            this.Open(Rdp("Web01", "Servers"));
+            var menu = Menu(new ConnectionSelection(Find("Web01")));
+            var before = States(menu.Items);
+
+            var web01 = Find("Web01");
+            DataSourceManager.DataSource = null;
+            menu.Source = new ConnectionSelection(web01);
+            menu.SetControlStates();
+
+            Assert.Equal(before, States(menu.Items));
+            Assert.Contains(false, before.Select(s => s.Item2));
+        }
+
+        [Fact]
+        public void UserWithoutRightsCannotAddEditDeleteOrSeePasswords()
+        {
+            var dataSource = this.Open(Rdp("Web01", "Servers"));
+            this.database.Execute("INSERT INTO rdm.UserInfo (ID, Name) VALUES ('" + Guid.NewGuid() + "', 'root')");
+            dataSource.Refresh();
+
+            var menu = Menu(new ConnectionSelection(Find("Web01")));
+
+            Assert.False(SecurityManager.IsAdministrator);
+            AssertShown(menu.MnuOpenConnection);
+            Assert.False(menu.MnuAddEntry.Enabled || menu.MnuAddConnection.Enabled || menu.MnuEditConnection.Enabled || menu.MnuDeleteConnection.Enabled || menu.MnuRenameConnection.Enabled);
+            AssertHidden(menu.MnuClipboardPassword, menu.MnuPasswordView, menu.MnuCloneConnection, menu.MnuViewRemoteEvent);
+            Assert.False(menu.MnuClipboardCopy.Enabled);
+        }
+
+        [Fact]
+        public void OfflineDataSourceStillOpensButWritesNothing()
+        {
+            this.database.Execute("CREATE DATABASE IF NOT EXISTS rdm_offline");
+            var connectionString = new MySqlConnectionStringBuilder(this.database.ConnectionString) { Database = "rdm_offline" }.ConnectionString;
+            var dataSource = this.Open(connectionString, Rdp("Web01", "Servers"));
+            var menu = Menu(new ConnectionSelection(Find("Web01")));
+            Assert.True(menu.MnuAddEntry.Enabled && menu.MnuDeleteConnection.Enabled && menu.MnuAddCredential.Enabled);
+
+            this.database.Execute("DROP DATABASE rdm_offline");
+            dataSource.Refresh();
+            menu.SetControlStates();
+
+            Assert.True(OfflineManager.IsOffline);
+            AssertShown(menu.MnuOpenConnection, menu.MnuEditConnection);
+            Assert.False(menu.MnuAddEntry.Enabled || menu.MnuDeleteConnection.Enabled || menu.MnuAddCredential.Enabled || menu.MnuCheckOut.Visible);
+            AssertHidden(menu.MnuAddToLocalFavorites);
+        }
+
+        [Fact]
+        public void PaidEditionWithoutRegistrationDisablesLicensedItems()
+        {
+            this.Open(Rdp("Web01", "Servers"));
+            RegistrationService.IsFreeEdition = false;
+
+            var menu = Menu(new ConnectionSelection(Find("Web01")));
+
+            Assert.False(menu.MnuOpenConnection.Enabled || menu.MnuEditConnection.Enabled || menu.MnuAddConnection.Enabled || menu.MnuCloneConnection.Enabled || menu.MnuProperties.Enabled);
+            Assert.True(menu.MnuAddEntry.Enabled && menu.MnuDeleteConnection.Enabled);
+        }
+
+        [Fact]
+        public void EntryCheckedOutByAnotherUserCannotBeOpenedOrEdited()
+        {
+            var mine = Rdp("Mine", "Servers");
+            mine.CheckOutMode = CheckOutMode.Required;
+            mine.CheckOutUserName = "root";
+            var theirs = Rdp("Theirs", "Servers");
+            theirs.CheckOutMode = CheckOutMode.Required;
+            theirs.CheckOutUserName = "alice";
+            var free = Rdp("Free", "Servers");
+            free.CheckOutMode = CheckOutMode.Required;
+            this.Open(mine, theirs, free);
+
+            var menu = Menu(new ConnectionSelection(Find("Theirs")));
+            Assert.False(menu.MnuOpenConnection.Enabled || menu.MnuEditConnection.Enabled || menu.MnuBatchEditBatchActions.Enabled || menu.MnuOpenEmbeddedConnection.Visible);
+            Assert.True(menu.MnuClipboardHost.Visible);
+
+            // The administrator may force the check-in of someone else's entry.
+            Assert.True(menu.MnuCheckIn.Visible);
+
+            var own = Menu(new ConnectionSelection(Find("Mine")));
+            AssertShown(own.MnuOpenConnection, own.MnuEditConnection, own.MnuCheckIn);
+
+            // A required check-out not yet made keeps the entry closed until it is checked out.
+            var ready = Menu(new ConnectionSelection(Find("Free")));
+            Assert.False(ready.MnuOpenConnection.Enabled);
+            Assert.True(ready.MnuCheckOut.Visible && ready.MnuCheckOut.Enabled);
+            Assert.False(ready.MnuCheckIn.Visible);
+        }
+
+        [Fact]
+        public void MenuNeverShowsTwoSeparatorsSideBySide()
+        {
+            this.Open(Rdp("Web01", "Servers"), Entry("Intranet", DataEntryConnectionType.Web), new Connection { Name = "Notes", Group = "Servers", ConnectionType = ConnectionType.Document });
+
+            foreach (var selection in new[] { new ConnectionSelection(Find("Web01")), new ConnectionSelection(Find("Intranet")), new ConnectionSelection(Find("Notes")), ConnectionSelection.OfGroup("Servers"), ConnectionSelection.OfRoot(), new ConnectionSelection() })
+            {
+                AssertSeparatorsApart(Menu(selection).Items);
+            }
+        }
+
+        [Fact]
+        public void DataSourceLoadsSettingsChildrenAndOnlyTheUsersPrivateVault()
+        {
+            var parent = Rdp("Web01", "Servers");
+            var child = Rdp("Web01 console", "Servers");
+            child.ParentID = parent.ID;
+            var dataSource = this.Open(parent, child, new Connection { Name = "Mine", IsPrivate = true, ConnectionType = ConnectionType.Credential });
+            SecurityManager.UserInfoID = Guid.NewGuid();
+            dataSource.SaveConnection(new Connection { Name = "Someone else's", IsPrivate = true, ConnectionType = ConnectionType.Credential });
+            this.database.Execute("INSERT INTO rdm.DataSourceSettings (ID, AllowUserSpecificSettings, PasswordHistory) VALUES (1, 1, 5)");
+            dataSource.Refresh();
+
+            Assert.Equal(new[] { "Mine" }, PrivateConnectionService.Connections.Select(c => c.Name));
+            Assert.Same(Find("Web01 console"), Assert.Single(Find("Web01").Children));
+            var menu = Menu(new ConnectionSelection(Find("Web01")));
+            AssertShown(menu.MnuViewPasswordHistory, menu.MnuEditConnectionOverride, menu.MnuBatchEditConnectionOverride);
+            Assert.False(menu.MnuParent.Visible);
+
+            var childMenu = Menu(new ConnectionSelection(Find("Web01 console")));
+            Assert.False(childMenu.MnuAddEntry.Enabled);
+        }
+
+        private static Connection Rdp(string name, string group)
+        {
+            var connection = new Connection { Name = name, Group = group, ConnectionType = ConnectionType.RDPConfigured, Host = name.ToLowerInvariant() + ".example" };
+            connection.SetUserName("admin");
+            connection.SetDomain("EXAMPLE");
+            connection.SetPassword("secret");
+            return connection;
+        }
+
+        private static Connection Entry(string name, DataEntryConnectionType type)
+        {
+            var connection = new Connection { Name = name, Group = "Servers", ConnectionType = ConnectionType.DataEntry };
+            connection.DataEntry.ConnectionType = type;
+            connection.DataEntry.Url = "https://intranet.example";
+            connection.SetUserName("alice");
+            connection.SetPassword("secret");
+            return connection;
+        }
+
+        private static Connection Find(string name)
+        {
+            return ConnectionService.Connections.Single(c => c.Name == name);
+        }
+
+        private static SessionMenuManager Menu(ConnectionSelection selection)
+        {
+            var menu = new SessionMenuManager { Source = selection };
+            menu.SetControlStates();
+            return menu;
+        }
+
+        private static List<Tuple<string, bool, bool>> States(List<MenuItem> items)
+        {
+            return items.SelectMany(i => new[] { Tuple.Create(i.Name, i.Visible, i.Enabled) }.Concat(States(i.DropDownItems))).ToList();
+        }
+
+        private static void AssertShown(params MenuItem[] items)
+        {
+            Assert.Empty(items.Where(i => !i.Visible || !i.Enabled).Select(i => i.Name));
+        }
+
+        private static void AssertHidden(params MenuItem[] items)
+        {
+            Assert.Empty(items.Where(i => i.Visible).Select(i => i.Name));
+        }
+
+        private static void AssertSeparatorsApart(List<MenuItem> items)
+        {
+            var visible = items.Where(i => i.Visible).ToList();
+            Assert.False(visible.FirstOrDefault()?.IsSeparator == true || visible.LastOrDefault()?.IsSeparator == true);
+            Assert.DoesNotContain(visible.Zip(visible.Skip(1), (a, b) => a.IsSeparator && b.IsSeparator), x => x);
+            visible.ForEach(i => AssertSeparatorsApart(i.DropDownItems));
+        }
+
+        private MySQLConnectionDataSource Open(params Connection[] connections)
+        {
+            return this.Open(this.database.ConnectionString, connections);
+        }
+
+        private MySQLConnectionDataSource Open(string connectionString, params Connection[] connections)
+        {
+            Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, connectionString);
+            var dataSource = new MySQLConnectionDataSource();
+            dataSource.Open();
+            foreach (var connection in connections)
+            {
+                dataSource.SaveConnection(connection);
+            }
+
+            dataSource.Refresh();
+            DataSourceManager.DataSource = dataSource;
+            return dataSource;
+        }
+
+        private void Opened(Connection connection, bool embedded)
+        {
+            OpenedConnectionManager.Opened(connection, embedded);
+            this.opened.Add(connection);
+        }
+    }
+}
