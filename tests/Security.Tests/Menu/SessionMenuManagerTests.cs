@@ -238,6 +238,55 @@ namespace Security.Tests.Menu
             Assert.False(childMenu.MnuAddEntry.Enabled);
         }
 
+        [Fact]
+        public void SelectionStatesFollowGroupsRootAndKinds()
+        {
+            this.Open(new Connection { Name = "Servers", Group = "Servers", ConnectionType = ConnectionType.Group }, Rdp("Web01", "Servers"), Rdp("Web02", "Servers\\Web"), Entry("Intranet", DataEntryConnectionType.Web), Rdp("Db01", "Databases"));
+
+            var group = new ConnectionControlStates(ConnectionSelection.OfGroup("Servers"));
+            Assert.Equal(new[] { "Intranet", "Web01", "Web02" }, group.CurrentConnections.Select(c => c.Name));
+            Assert.Equal("Servers", group.CurrentConnectionsWithGroups[0].Name);
+            Assert.True(group.IsGroupSelected && group.SupportOpen && !group.IsSingle && !group.IsSessionType && !group.IsDataEntry);
+            Assert.Null(group.SingleConnection);
+
+            var empty = new ConnectionControlStates(ConnectionSelection.OfGroup("Archive\\Old"));
+            Assert.True(empty.ConnectionWithGroup.GroupDetails.IsVirtual);
+            Assert.False(empty.HasConnection || empty.SupportOpen);
+
+            var root = new ConnectionControlStates(ConnectionSelection.OfRoot());
+            Assert.True(root.IsSingle && root.CanEdit && root.CanEditRoot);
+            Assert.Null(root.SingleConnection);
+
+            var mixed = new ConnectionControlStates(new ConnectionSelection(Find("Web01"), Find("Intranet")));
+            Assert.False(mixed.IsSessionType || mixed.IsSessionTypeOrDocument || mixed.IsDataEntry || mixed.IsSingle || mixed.SupportOpen);
+            Assert.True(mixed.CanEdit);
+        }
+
+        [Fact]
+        public void SessionTakesCredentialsAndCheckOutFromTheEntriesItNames()
+        {
+            var credential = new Connection { Name = "Domain admin", ConnectionType = ConnectionType.Credential };
+            credential.SetUserName("administrator");
+            credential.SetPassword("secret");
+            var linked = new Connection { Name = "Linked", ConnectionType = ConnectionType.RDPConfigured, Host = "app.example", CredentialConnectionID = credential.ID.ToString() };
+            var parent = Rdp("Parent", "Servers");
+            parent.CheckOutMode = CheckOutMode.Optional;
+            var child = Rdp("Child", "Servers");
+            child.ParentID = parent.ID;
+            child.CheckOutMode = CheckOutMode.Optional;
+            this.Open(credential, linked, parent, child);
+
+            var states = new ConnectionControlStates(new ConnectionSelection(Find("Linked")));
+            Assert.True(states.CanCopyUserName && states.CanCopyPassword && states.CanCopyPasswordWithGroup);
+            Assert.False(states.CanCopyDomain);
+
+            var childStates = new ConnectionControlStates(new ConnectionSelection(Find("Child")));
+            Assert.True(childStates.IsChildSelected && childStates.ContainsCheckOutReadyEntry);
+            Assert.False(childStates.CanCheckOutChildConnectionManually);
+            Assert.False(Menu(new ConnectionSelection(Find("Child"))).MnuCheckOut.Visible);
+            Assert.True(Menu(new ConnectionSelection(Find("Parent"))).MnuCheckOut.Visible);
+        }
+
         private static Connection Rdp(string name, string group)
         {
             var connection = new Connection { Name = name, Group = group, ConnectionType = ConnectionType.RDPConfigured, Host = name.ToLowerInvariant() + ".example" };

@@ -27,9 +27,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         private const string SELECT_SETTINGS = "SELECT * FROM {0}DataSourceSettings ORDER BY ID LIMIT 1;";
 
         /// <summary>
-        /// The shared entries and the current user's private ones.
+        /// The shared entries and the current user's private ones, in the order of their groups
+        /// and names.
         /// </summary>
-        private const string SELECT_CONNECTIONS = "SELECT Data FROM {0}Connections WHERE IsPrivate = 0 OR OwnerUserInfoID = @UserInfoID;";
+        private const string SELECT_CONNECTIONS = "SELECT Data FROM {0}Connections WHERE IsPrivate = 0 OR OwnerUserInfoID = @UserInfoID ORDER BY GroupName, Name;";
 
         private const string SAVE_CONNECTION = "INSERT INTO {0}Connections (ID, Name, GroupName, ConnectionType, IsPrivate, OwnerUserInfoID, Data) VALUES (@ID, @Name, @GroupName, @ConnectionType, @IsPrivate, @OwnerUserInfoID, @Data) ON DUPLICATE KEY UPDATE Name = @Name, GroupName = @GroupName, ConnectionType = @ConnectionType, IsPrivate = @IsPrivate, OwnerUserInfoID = @OwnerUserInfoID, Data = @Data;";
 
