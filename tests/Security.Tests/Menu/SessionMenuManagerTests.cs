@@ -7,13 +7,14 @@ using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using MySqlConnector;
+using RemoteDesktopManager;
 using Xunit;
 
 namespace Security.Tests.Menu
 {
     /// <summary>
-    /// The session context menu over entries saved in the MariaDB data source, opened from
-    /// RDM_DATASOURCE as the program opens it.
+    /// The session context menu over entries saved in the MariaDB data source that the program
+    /// opens at launch from RDM_DATASOURCE.
     /// </summary>
     [Collection(MariaDbFixture.Collection)]
     public class SessionMenuManagerTests : IDisposable
@@ -36,6 +37,7 @@ namespace Security.Tests.Menu
         {
             this.opened.ForEach(OpenedConnectionManager.Closed);
             DataSourceManager.DataSource = null;
+            Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, null);
             this.database.Execute("DROP TABLE IF EXISTS rdm.Connections, rdm.DataSourceSettings, rdm.UserInfo, rdm.UserRoleRight");
         }
 
@@ -62,6 +64,9 @@ namespace Security.Tests.Menu
         public void DataEntryWithUrlOffersTheUrlAndItsCredentialsButNoSessionItems()
         {
             var entry = Entry("Intranet", DataEntryConnectionType.Web);
+            entry.MetaInformation.CustomField1Title = "PIN";
+            entry.MetaInformation.CustomField1Value = "1234";
+            entry.MetaInformation.CustomField2Title = "Unused";
             var onePassword = Entry("Imported", DataEntryConnectionType.OnePasswordPassword);
             this.Open(entry, onePassword);
 
@@ -69,6 +74,9 @@ namespace Security.Tests.Menu
 
             AssertShown(menu.MnuDataEntryOpenUrl, menu.MnuDataEntryExternalView, menu.MnuDataEntryCopyUserName, menu.MnuDataEntryCopyPassword, menu.MnuDataEntryCopyUserNameAndPassword, menu.MnuDataEntryPasswordView);
             AssertHidden(menu.MnuOpenConnection, menu.MnuOpen, menu.MnuRunTypingMacro, menu.MnuClose, menu.MnuFocus, menu.MnuRenameConnection, menu.MnuClipboardPassword, menu.MnuToolsGroup, menu.MnuPasswordView);
+            Assert.True(menu.MnuClipboardCustom1.Visible && menu.SepClipboardCustom.Visible && menu.MnuClipboardCustom1.LargeImage != null);
+            Assert.Equal("PIN", menu.MnuClipboardCustom1.Text);
+            AssertHidden(menu.MnuClipboardCustom2, menu.MnuClipboardCustom3);
 
             // Copying the user name only leaves out the combined copy.
             OptionManager.Options.CredentialCopyOption = CredentialCopyOptionMode.CopyUserName;
@@ -349,15 +357,14 @@ namespace Security.Tests.Menu
         private MySQLConnectionDataSource Open(string connectionString, params Connection[] connections)
         {
             Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, connectionString);
-            var dataSource = new MySQLConnectionDataSource();
-            dataSource.Open();
+            new AppDelegate().DidFinishLaunching(null);
+            var dataSource = (MySQLConnectionDataSource)DataSourceManager.DataSource;
             foreach (var connection in connections)
             {
                 dataSource.SaveConnection(connection);
             }
 
             dataSource.Refresh();
-            DataSourceManager.DataSource = dataSource;
             return dataSource;
         }
 

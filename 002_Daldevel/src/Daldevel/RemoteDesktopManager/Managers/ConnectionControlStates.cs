@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Core.Graphics;
+using Daldevel.Core.Graphics;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Kernel;
 
@@ -84,11 +84,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
             this.AllowInventoryReport = SecurityRoleService.CanExecuteInventoryReport(this.Connection);
             this.ToolSingleExecuteAreAvailable = this.IsSingle && this.HasConnection && this.CurrentSelectionSupported && !string.IsNullOrEmpty(this.Connection.Host);
 
-            // A custom field of a single entry can be copied when it has a value.
+            // A custom field of a single entry can be copied when it has a value. Custom fields
+            // have no art of their own: a blank image stands for it.
             var meta = this.IsSingle ? this.Connection?.MetaInformation : null;
             this.CustomClipboard1Text = string.IsNullOrEmpty(meta?.CustomField1Value) ? null : meta.CustomField1Title;
             this.CustomClipboard2Text = string.IsNullOrEmpty(meta?.CustomField2Value) ? null : meta.CustomField2Title;
             this.CustomClipboard3Text = string.IsNullOrEmpty(meta?.CustomField3Value) ? null : meta.CustomField3Title;
+            this.CustomClipboard1LargeImage = this.CustomClipboard1Text == null ? null : new PlaceholderImage("CustomField1");
+            this.CustomClipboard2LargeImage = this.CustomClipboard2Text == null ? null : new PlaceholderImage("CustomField2");
+            this.CustomClipboard3LargeImage = this.CustomClipboard3Text == null ? null : new PlaceholderImage("CustomField3");
         }
 
         public bool AllowInventoryReport { get; }
@@ -153,9 +157,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public bool CurrentSelectionSupported { get; }
 
-        /// <summary>
-        /// Custom fields have no image of their own.
-        /// </summary>
         public IImage CustomClipboard1LargeImage { get; }
 
         public string CustomClipboard1Text { get; }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Core.Graphics;
+using Daldevel.Core.Graphics;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
