@@ -5,5 +5,7 @@ namespace Client
     public static class AppkitConstants
     {
         public static readonly NSString NSContinuouslyUpdatesValueBindingOption = new NSString("NSContinuouslyUpdatesValue");
+
+        public static readonly NSString NSKeyValueChangeNewKey = new NSString("new");
     }
 }

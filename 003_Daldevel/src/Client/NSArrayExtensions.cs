@@ -8,5 +8,10 @@ namespace Client
         {
             return NSArray.FromArray<T>(array);
         }
+
+        public static T[] ToManagedArray<T>(this NSArray<T> array) where T : NSObject
+        {
+            return NSArray.FromArray<T>(array);
+        }
     }
 }

@@ -25,6 +25,13 @@ namespace AppKit
 
         public Selector Action { get; set; }
 
+        /// <summary>
+        /// The size to fit follows from drawing, and nothing is drawn: the frame stays as it is.
+        /// </summary>
+        public void SizeToFit()
+        {
+        }
+
         public bool SendAction(Selector theAction, NSObject theTarget)
         {
             return NSApplication.SharedApplication.SendAction(theAction, theTarget, this);

@@ -13,5 +13,13 @@ namespace AppKit
         protected NSResponder(IntPtr handle) : base(handle)
         {
         }
+
+        /// <summary>
+        /// Asked when the window makes it its first responder; it accepts.
+        /// </summary>
+        public virtual bool BecomeFirstResponder()
+        {
+            return true;
+        }
     }
 }

@@ -60,6 +60,23 @@ namespace AppKit
             aView.RemoveFromSuperview();
             this.subviews.Add(aView);
             aView.Superview = this;
+            if (this.Window != null)
+            {
+                aView.MovedToWindow();
+            }
+        }
+
+        /// <summary>
+        /// Told when the view, or a view holding it, is put into a window.
+        /// </summary>
+        public virtual void ViewDidMoveToWindow()
+        {
+        }
+
+        internal void MovedToWindow()
+        {
+            this.ViewDidMoveToWindow();
+            this.subviews.ForEach(v => v.MovedToWindow());
         }
 
         public void RemoveFromSuperview()

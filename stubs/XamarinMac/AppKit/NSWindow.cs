@@ -26,6 +26,7 @@ namespace AppKit
                 if (value != null)
                 {
                     value.HostWindow = this;
+                    value.MovedToWindow();
                 }
             }
         }

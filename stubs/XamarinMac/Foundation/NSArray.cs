@@ -15,7 +15,7 @@ namespace Foundation
             this.items = new NSObject[0];
         }
 
-        private NSArray(NSObject[] items)
+        protected NSArray(NSObject[] items)
         {
             this.items = items;
         }

@@ -23,6 +23,11 @@ namespace Foundation
             return new NSNumber(value);
         }
 
+        public static NSNumber FromInt32(int value)
+        {
+            return new NSNumber(value);
+        }
+
         public override string ToString()
         {
             return Convert.ToString(this.Value, CultureInfo.InvariantCulture);

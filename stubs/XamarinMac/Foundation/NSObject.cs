@@ -58,6 +58,11 @@ namespace Foundation
             action();
         }
 
+        public virtual NSObject ValueForKey(NSString key)
+        {
+            return KeyValueCoding.ToNSObject(KeyValueCoding.GetValue(this, key));
+        }
+
         public virtual void SetValueForKey(NSObject value, NSString key)
         {
             KeyValueCoding.SetValue(this, key, value);
@@ -113,6 +118,18 @@ namespace Foundation
         /// </summary>
         public virtual void Bind(NSString binding, NSObject observable, string keyPath, NSDictionary options)
         {
+            // A key path through other objects is observed on the last of them it reaches, so that
+            // their own change notices come through.
+            for (var dot = keyPath.IndexOf('.'); dot > 0; dot = keyPath.IndexOf('.'))
+            {
+                var inner = KeyValueCoding.GetValue(observable, keyPath.Substring(0, dot)) as NSObject;
+                if (inner == null)
+                {
+                    break;
+                }
+                observable = inner;
+                keyPath = keyPath.Substring(dot + 1);
+            }
             var bound = new Binding { Target = this, Name = binding, Observable = observable, KeyPath = keyPath };
             this.bindings.Add(bound);
             observable.AddObserver(bound, new NSString(keyPath), NSKeyValueObservingOptions.Initial | NSKeyValueObservingOptions.New, IntPtr.Zero);

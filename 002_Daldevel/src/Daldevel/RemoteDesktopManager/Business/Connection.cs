@@ -87,6 +87,28 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public string PamCredentialName { get; set; }
 
+        /// <summary>
+        /// Where the session takes its credentials from.
+        /// </summary>
+        public CredentialMode CredentialMode { get; set; }
+
+        /// <summary>
+        /// The credential chosen in the linked credential list, and its name.
+        /// </summary>
+        public string CredentialDynamicValue { get; set; }
+
+        public string CredentialDynamicDescription { get; set; }
+
+        /// <summary>
+        /// The name of a template, whose Name stays empty.
+        /// </summary>
+        public string TemplateName { get; set; }
+
+        /// <summary>
+        /// The entry of the host the session goes through; empty for none.
+        /// </summary>
+        public Guid JumpConnectionID { get; set; }
+
         public ConnectionCredentials Credentials { get; set; } = new ConnectionCredentials();
 
         public ConnectionDataEntry DataEntry { get; set; } = new ConnectionDataEntry();

@@ -5,6 +5,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// </summary>
     public enum VPNApplication
     {
-        None
+        None,
+        OpenVPN
     }
 }

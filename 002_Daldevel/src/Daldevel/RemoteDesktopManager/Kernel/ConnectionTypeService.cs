@@ -111,6 +111,14 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return IsSessionType(type);
         }
 
+        /// <summary>
+        /// The session can be spread over all the monitors.
+        /// </summary>
+        public static bool SupportDualMonitor(ConnectionType type, string subType)
+        {
+            return rdp.Contains(type);
+        }
+
         internal static bool IsSessionType(ConnectionType type)
         {
             return !notSessions.Contains(type);

@@ -59,5 +59,41 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             return ConnectionService.FindConnection(connection.CredentialConnectionID)?.Credentials;
         }
+
+        /// <summary>
+        /// The name of the entry of the user's private vault that holds the user's personal
+        /// credentials.
+        /// </summary>
+        public const string PersonalCredentialsName = "My Personal Credentials";
+
+        /// <summary>
+        /// Lets the person pick one of the credentials; null when cancelled.
+        /// </summary>
+        public static Connection BrowseCredentials(Connection[] credentials)
+        {
+            return UIService.ConnectionPicker?.Invoke(credentials);
+        }
+
+        /// <summary>
+        /// Opens the current user's personal credentials in the credential editor, on a copy that
+        /// is saved in the private vault on OK. The entry is made the first time.
+        /// </summary>
+        public static void EditMyPersonalCredentials()
+        {
+            var dataSource = ConnectionService.DataSource;
+            if (dataSource == null || UIService.CredentialEditor == null)
+            {
+                return;
+            }
+
+            var personal = PrivateConnectionService.Connections.FirstOrDefault(c => c.ConnectionType == ConnectionType.Credential && c.Name == PersonalCredentialsName)
+                ?? new Connection { Name = PersonalCredentialsName, ConnectionType = ConnectionType.Credential, IsPrivate = true, Credentials = { CredentialType = CredentialTypeService.Default } };
+            var edited = personal.Clone(true, false);
+            if (UIService.CredentialEditor(edited))
+            {
+                dataSource.SaveConnection(edited);
+                dataSource.Refresh();
+            }
+        }
     }
 }

@@ -11,5 +11,35 @@ namespace Daldevel.RemoteDesktopManager.Properties
         {
             get { return "No private key was found for the certificate."; }
         }
+
+        public static string GettingCredentialsFromDaldevelPasswordServer
+        {
+            get { return "Getting the credentials from the password server..."; }
+        }
+
+        public static string NoPasswordsFound
+        {
+            get { return "No passwords were found."; }
+        }
+
+        public static string TheSessionNameIsRequired
+        {
+            get { return "The session name is required."; }
+        }
+
+        public static string TheTemplateNameIsRequired
+        {
+            get { return "The template name is required."; }
+        }
+
+        public static string UnableToFindTheCredentialsSessionThisSettingWillBeLost
+        {
+            get { return "Unable to find the credentials session. This setting will be lost."; }
+        }
+
+        public static string YouAreNotAllowedToSaveInThisGroup
+        {
+            get { return "You are not allowed to save the entry in this group."; }
+        }
     }
 }

@@ -11,5 +11,15 @@ namespace Daldevel.RemoteDesktopManager.Properties
         {
             get { return "Shared Passphrase Security Provider"; }
         }
+
+        public static string lblName
+        {
+            get { return "Name"; }
+        }
+
+        public static string lblTemplateName
+        {
+            get { return "Template name"; }
+        }
     }
 }

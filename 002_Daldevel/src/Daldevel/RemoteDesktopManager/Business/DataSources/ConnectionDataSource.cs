@@ -50,5 +50,15 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public SecuritySubDataSource Security { get; protected set; }
 
         public TodoSubDataSource Todo { get; protected set; }
+
+        /// <summary>
+        /// Stores the entry, replacing the one with its ID.
+        /// </summary>
+        public abstract void SaveConnection(Connection connection);
+
+        /// <summary>
+        /// Loads again what the data source holds.
+        /// </summary>
+        public abstract void Refresh();
     }
 }

@@ -68,7 +68,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// can no longer be reached after a first load, the data source goes offline and keeps
         /// what it loaded; the next load that succeeds brings it back online.
         /// </summary>
-        public void Refresh()
+        public override void Refresh()
         {
             try
             {
@@ -108,7 +108,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// Stores the entry, replacing the one with its ID. A private entry goes to the current
         /// user's vault.
         /// </summary>
-        public void SaveConnection(Connection connection)
+        public override void SaveConnection(Connection connection)
         {
             this.ExecuteNonQuery(
                 string.Format(SAVE_CONNECTION, this.SQLTablePrefix),

@@ -1,0 +1,9 @@
+using AppKit;
+
+namespace Client
+{
+    public static class ColorConstants
+    {
+        public static NSColor HightlightedGray { get; } = NSColor.FromCalibratedWhite(0.5, 1);
+    }
+}
