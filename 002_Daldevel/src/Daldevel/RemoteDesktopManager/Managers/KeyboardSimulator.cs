@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-
 using CoreGraphics;
 
 namespace Daldevel.RemoteDesktopManager.Managers
@@ -26,13 +25,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         };
 
         /// <summary>
-        /// Presses the key: a key-down event followed by its key-up.
+        /// Posts the key-down event of the key.
         /// </summary>
         public void KeyDown(VirtualKeyCode keyCode)
         {
             ushort macKeyCode = MacKeyCodes[keyCode];
             CGEvent.Post(new CGEvent(null, macKeyCode, true), CGEventTapLocation.HID);
-            CGEvent.Post(new CGEvent(null, macKeyCode, false), CGEventTapLocation.HID);
         }
     }
 }
