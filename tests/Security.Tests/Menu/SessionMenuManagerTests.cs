@@ -140,7 +140,7 @@ namespace Security.Tests.Menu
         public void UserWithoutRightsCannotAddEditDeleteOrSeePasswords()
         {
             var dataSource = this.Open(Rdp("Web01", "Servers"));
-            this.database.Execute("INSERT INTO rdm.UserInfo (ID, Name) VALUES ('" + Guid.NewGuid() + "', 'root')");
+            this.database.Execute("INSERT INTO rdm.UserInfo (ID, Name) VALUES (UUID(), 'root')");
             dataSource.Refresh();
 
             var menu = Menu(new ConnectionSelection(Find("Web01")));
