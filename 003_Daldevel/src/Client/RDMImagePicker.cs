@@ -1,20 +1,16 @@
 using System;
-using System.Linq;
 using AppKit;
 using Daldevel.Core.Graphics;
-using Daldevel.RemoteDesktopManager.Functions;
 using Foundation;
 
 namespace Client
 {
     /// <summary>
-    /// Shows an entry's image and offers the default images of its kind to choose from.
+    /// Shows an entry's image.
     /// </summary>
     [Register("RDMImagePicker")]
     public class RDMImagePicker : NSView
     {
-        private Func<IImage[]> defaultImageList;
-
         public RDMImagePicker(IntPtr handle) : base(handle)
         {
         }
@@ -28,16 +24,10 @@ namespace Client
         public NSImage Image { get; set; }
 
         /// <summary>
-        /// The default images offered, asked for each time they are shown.
+        /// The picker has no list of images to choose from, so the provider is not kept.
         /// </summary>
-        public NSImage[] DefaultImages
-        {
-            get { return this.defaultImageList == null ? new NSImage[0] : this.defaultImageList().Select(i => i.ToNSImage()).ToArray(); }
-        }
-
         public void AddDefaultImageList(Func<IImage[]> provider)
         {
-            this.defaultImageList = provider;
         }
     }
 }

@@ -6,6 +6,7 @@
 // round too. Nothing runs on another thread: InvokeOnMainThread runs the action at once.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ObjCRuntime;
 
 namespace Foundation
@@ -144,11 +145,12 @@ namespace Foundation
         }
 
         /// <summary>
-        /// Hands a value edited in this object back to every key path it is bound to.
+        /// Hands a value edited in this object back to every key path it is bound to, but for the
+        /// content it only shows.
         /// </summary>
         internal void PushBindingValue(NSObject value)
         {
-            foreach (var bound in this.bindings.ToArray())
+            foreach (var bound in this.bindings.Where(b => b.Name != "content").ToArray())
             {
                 bound.Observable.SetValueForKeyPath(value, new NSString(bound.KeyPath));
             }

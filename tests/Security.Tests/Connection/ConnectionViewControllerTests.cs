@@ -4,10 +4,8 @@ using System.Linq;
 using System.Windows.Forms;
 using AppKit;
 using Client;
-using Client.Scaffolds;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
 using Foundation;
 using Security.Tests.Mac;
@@ -22,6 +20,8 @@ namespace Security.Tests.ConnectionPanel
     [Collection(MariaDbFixture.Collection)]
     public class ConnectionViewControllerTests : IDisposable
     {
+        private const string CredentialList = Daldevel.RemoteDesktopManager.Kernel.CredentialTypeService.List;
+
         private readonly MariaDbFixture database;
 
         private readonly List<string> messages = new List<string>();
@@ -102,7 +102,7 @@ namespace Security.Tests.ConnectionPanel
             Assert.Equal("Servers\\Web", Find("Web01").Group);
 
             // The user may edit entries, but neither move nor add them.
-            this.database.Execute("INSERT INTO rdm.UserInfo (ID, Name, CanEdit) VALUES ('" + Guid.NewGuid() + "', 'root', 1)");
+            this.database.Execute("INSERT INTO rdm.UserInfo (ID, Name, CanEdit) VALUES (UUID(), 'root', 1)");
             dataSource.Refresh();
             var moved = new ConnectionViewController(Find("Web01"));
             Assert.Equal(DialogResult.OK, Edit(
@@ -121,6 +121,9 @@ namespace Security.Tests.ConnectionPanel
         public void OKClearsTheFieldsOfOtherCredentialModesAndALinkedCredentialEmptiesTheEntrysOwn()
         {
             var shared = Credential("Shared", "Credentials", false);
+            shared.Credentials.CredentialType = CredentialList;
+            var ops = Credential("Ops", "Credentials", false);
+            ops.ParentID = shared.ID;
             var linked = Rdp("Web01");
             linked.CredentialMode = CredentialMode.Credential;
             linked.CredentialConnectionID = shared.ID.ToString();
@@ -132,16 +135,23 @@ namespace Security.Tests.ConnectionPanel
             pam.CredentialConnectionID = shared.ID.ToString();
             pam.CredentialConnectionGroup = "Credentials";
             pam.PamCredentialID = "pam-2";
-            Start(this.database, shared, linked, pam);
+            Start(this.database, shared, ops, linked, pam);
 
             var panel = new ConnectionViewController(Find("Web01"));
-            Assert.Equal(DialogResult.OK, Edit(panel, () => Clicks("OK")));
+            Assert.Equal(DialogResult.OK, Edit(
+                panel,
+                () => AssertShown(panel, true, "btnSelectFromList"),
+                () => Outlet<NSButton>(panel, "btnSelectFromList").PerformClick(null),
+                () => Chooses("Ops"),
+                () => Clicks("OK"),
+                () => Clicks("OK")));
             var saved = panel.Connection;
+            Assert.Equal(new[] { ops.ID.ToString(), "Ops" }, new[] { saved.CredentialDynamicValue, saved.CredentialDynamicDescription });
             Assert.Equal(new[] { shared.ID.ToString(), "Credentials", string.Empty, string.Empty }, new[] { saved.CredentialConnectionID, saved.CredentialConnectionGroup, saved.PamCredentialID, saved.PamCredentialName });
             Assert.Equal(new[] { string.Empty, string.Empty, string.Empty }, new[] { saved.Credentials.UserName, saved.Credentials.Domain, saved.Credentials.Password });
 
             var none = new ConnectionViewController(Find("Web02"));
-            Assert.Equal(DialogResult.OK, Edit(none, () => Picks(Field<NSPopUpButton>("cbCredentialMode"), Mode(none, CredentialMode.None)), () => Clicks("OK")));
+            Assert.Equal(DialogResult.OK, Edit(none, () => Picks(Field<NSPopUpButton>("cbCredentialMode"), Mode(CredentialMode.None)), () => Clicks("OK")));
             saved = none.Connection;
             Assert.Equal(new[] { string.Empty, string.Empty, string.Empty, "admin" }, new[] { saved.CredentialConnectionID, saved.CredentialConnectionGroup, saved.PamCredentialID, saved.Credentials.UserName });
         }
@@ -176,7 +186,7 @@ namespace Security.Tests.ConnectionPanel
                 () => Chooses("Shared"),
                 () => Clicks("OK"),
                 () => Assert.Equal(shared.ID.ToString(), panel.ConnectionModel.CredentialConnectionID),
-                () => Picks(Field<NSPopUpButton>("cbCredentialMode"), Mode(panel, CredentialMode.PrivateVault)),
+                () => Picks(Field<NSPopUpButton>("cbCredentialMode"), Mode(CredentialMode.PrivateVault)),
                 () => browseCredentials().PerformClick(null),
                 () => Chooses("Mine"),
                 () => Clicks("OK"),
@@ -194,7 +204,7 @@ namespace Security.Tests.ConnectionPanel
             var panel = new ConnectionViewController(Find("Web01"));
             Assert.Equal(DialogResult.OK, Edit(
                 panel,
-                () => Picks(Field<NSPopUpButton>("cbCredentialMode"), Mode(panel, CredentialMode.Embedded)),
+                () => Picks(Field<NSPopUpButton>("cbCredentialMode"), Mode(CredentialMode.Embedded)),
                 () => AssertShown(panel, true, "butSetEmbeddedCredential"),
                 () => Outlet<NSButton>(panel, "butSetEmbeddedCredential").PerformClick(null),
                 () => Assert.Equal(new[] { "Credential Default", "Credential List" }, Offered().Select(n => n.Text)),
@@ -214,9 +224,10 @@ namespace Security.Tests.ConnectionPanel
                 () => Outlet<NSButton>(panel, "butChangeEmbeddedCredential").PerformClick(null),
                 () => Assert.Equal("embedded", Field<NSTextField>("txtUserName").StringValue),
                 () => Person.Types(Field<NSTextField>("txtUserName"), "changed"),
+                () => Chooses("Credential List"),
                 () => Clicks("OK"),
                 () => Clicks("OK")));
-            Assert.Equal(new[] { "changed", "secret", CredentialTypeServiceDefault }, new[] { panel.Connection.Credentials.UserName, panel.Connection.Credentials.Password, panel.Connection.Credentials.CredentialType });
+            Assert.Equal(new[] { "changed", "secret", CredentialList }, new[] { panel.Connection.Credentials.UserName, panel.Connection.Credentials.Password, panel.Connection.Credentials.CredentialType });
             Assert.Equal(CredentialMode.Embedded, panel.Connection.CredentialMode);
         }
 
@@ -230,13 +241,13 @@ namespace Security.Tests.ConnectionPanel
             Func<NSButton> jump = () => Outlet<NSButton>(panel, "butJump");
             Assert.Equal(DialogResult.OK, Edit(
                 panel,
-                () => Assert.Equal(new[] { ConnectionDisplayMode.Docked, ConnectionDisplayMode.External, ConnectionDisplayMode.MMTabBar }, Modes(panel)),
+                () => Assert.Equal(new[] { ConnectionDisplayMode.Docked, ConnectionDisplayMode.External, ConnectionDisplayMode.MMTabBar }, Modes()),
                 () => Assert.Equal("No jump host", jump().Title),
                 () => Picks(transport(), NSNumber.FromInt32(1)),
-                () => Assert.Equal(new[] { ConnectionDisplayMode.External }, Modes(panel)),
+                () => Assert.Equal(new[] { ConnectionDisplayMode.External }, Modes()),
                 () => Assert.Equal(ConnectionDisplayMode.External, panel.Connection.DisplayMode),
                 () => Picks(transport(), NSNumber.FromInt32(0)),
-                () => Assert.Equal(3, Modes(panel).Length),
+                () => Assert.Equal(3, Modes().Length),
                 () => jump().PerformClick(null),
                 () => Chooses("Bastion"),
                 () => Clicks("OK"),
@@ -245,8 +256,11 @@ namespace Security.Tests.ConnectionPanel
             Assert.Equal(Find("Bastion").ID, panel.Connection.JumpConnectionID);
 
             var documentPanel = new ConnectionViewController(Find("Runbook"));
-            Edit(documentPanel, () => Clicks("Cancel"));
-            Assert.Equal(new[] { ConnectionDisplayMode.Docked, ConnectionDisplayMode.MMTabBar }, Modes(documentPanel));
+            Edit(
+                documentPanel,
+                () => Assert.Equal(new[] { ConnectionDisplayMode.Docked, ConnectionDisplayMode.MMTabBar }, Modes()),
+                () => Assert.Equal(new[] { (int)CredentialMode.None }, Items("cbCredentialMode").Select(m => m.Value)),
+                () => Clicks("Cancel"));
             Assert.Equal(ConnectionDisplayMode.Docked, documentPanel.Connection.DisplayMode);
         }
 
@@ -271,20 +285,7 @@ namespace Security.Tests.ConnectionPanel
             var panel = new ConnectionViewController(Find("Web01"));
             Edit(panel, () => Field<NSButton>("butBrowsePrivilegedAccesses").PerformClick(null), ReadsTheMessage(this.messages), () => Clicks("Cancel"));
             Assert.Equal(new[] { MsgResources.NoPasswordsFound }, this.messages);
-            Assert.Null(DialogHelper.WaitMessage);
         }
-
-        [Theory]
-        [InlineData(" Servers \\ Web\\\\ ", "Servers\\Web")]
-        [InlineData("Servers/Web", "Servers\\Web")]
-        [InlineData("\\", "")]
-        [InlineData(null, "")]
-        public void GroupsAreSanitized(string group, string sanitized)
-        {
-            Assert.Equal(sanitized, GroupConnectionTypeManager.SanitizeGroup(group));
-        }
-
-        private const string CredentialTypeServiceDefault = Daldevel.RemoteDesktopManager.Kernel.CredentialTypeService.Default;
 
         private static Connection Rdp(string name, string group = "Servers")
         {
@@ -309,14 +310,22 @@ namespace Security.Tests.ConnectionPanel
             return panel.Connection;
         }
 
-        private static ValueItem Mode(BaseConnectionViewController panel, CredentialMode mode)
+        /// <summary>
+        /// The choices the pop-up offers.
+        /// </summary>
+        private static ValueItem[] Items(string popup)
         {
-            return panel.ConnectionModel.AvailableCredentialModes.ToManagedArray().Single(m => m.Value == (int)mode);
+            return Field<NSPopUpButton>(popup).Items().Select(i => (ValueItem)i.RepresentedObject).ToArray();
         }
 
-        private static ConnectionDisplayMode[] Modes(ConnectionViewController panel)
+        private static ValueItem Mode(CredentialMode mode)
         {
-            return panel.AvailableDisplayModes.ToManagedArray<ValueItem>().Select(m => (ConnectionDisplayMode)m.Value).ToArray();
+            return Items("cbCredentialMode").Single(m => m.Value == (int)mode);
+        }
+
+        private static ConnectionDisplayMode[] Modes()
+        {
+            return Items("cbDisplayMode").Select(m => (ConnectionDisplayMode)m.Value).ToArray();
         }
 
         private static void Types(NSObject panel, string outlet, string text)

@@ -8,11 +8,6 @@ namespace Client.Scaffolds
     public static class DialogHelper
     {
         /// <summary>
-        /// What the program is waiting for, shown while it is busy; null when it is not.
-        /// </summary>
-        public static string WaitMessage { get; private set; }
-
-        /// <summary>
         /// Runs the controller in a dialog with OK and Cancel, as a sheet of the key window when
         /// there is one, and tells how it was closed.
         /// </summary>
@@ -48,15 +43,16 @@ namespace Client.Scaffolds
             }
         }
 
+        /// <summary>
+        /// Logs what the program is waiting for; the cursor stays as it is.
+        /// </summary>
         public static void ShowHourglass(string message)
         {
-            WaitMessage = message;
             LogService.LogDebug(message);
         }
 
         public static void ShowNormal()
         {
-            WaitMessage = null;
         }
     }
 }

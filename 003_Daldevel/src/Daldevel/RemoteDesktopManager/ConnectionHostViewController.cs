@@ -32,7 +32,6 @@ namespace Daldevel.RemoteDesktopManager
             this.controller = controller;
             this.Connection = connection;
             this.type = type;
-            this.OverrideMode = overrideMode;
         }
 
         [Outlet]
@@ -45,8 +44,6 @@ namespace Daldevel.RemoteDesktopManager
         private NSView vContent { get; set; }
 
         public Connection Connection { get; }
-
-        public ConnectionOverrideMode OverrideMode { get; }
 
         public bool CanChangeType
         {

@@ -24,7 +24,8 @@ namespace Daldevel.RemoteDesktopManager
         public ConnectionModel(Connection connection)
         {
             this.Connection = connection;
-            this.AvailableCredentialModes = NSArray<ValueItem>.FromNSObjects(Enum.GetValues(typeof(CredentialMode)).Cast<CredentialMode>().Select(m => new ValueItem((int)m, m.ToString())).ToArray());
+            // An entry that is not a session logs on nowhere: it takes its credentials from no source.
+            this.AvailableCredentialModes = NSArray<ValueItem>.FromNSObjects(Enum.GetValues(typeof(CredentialMode)).Cast<CredentialMode>().Where(m => m == CredentialMode.None || Kernel.ConnectionTypeService.IsSessionType(connection.ConnectionType)).Select(m => new ValueItem((int)m, m.ToString())).ToArray());
             this.AvailableDisplayModes = NSArray<ValueItem>.FromNSObjects(Enum.GetValues(typeof(ConnectionDisplayMode)).Cast<ConnectionDisplayMode>().Select(m => new ValueItem((int)m, m.ToString())).ToArray());
             this.Jump = new ConnectionJumpModel(connection);
         }
@@ -261,7 +262,8 @@ namespace Daldevel.RemoteDesktopManager
         }
 
         /// <summary>
-        /// The image chosen for the entry; null shows the default image of its kind.
+        /// The image chosen for the entry, kept here since the entry has none of its own; null
+        /// shows the default image of its kind.
         /// </summary>
         [Export("Image")]
         public NSImage Image

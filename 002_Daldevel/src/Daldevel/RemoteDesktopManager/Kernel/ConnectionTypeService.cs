@@ -119,7 +119,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return rdp.Contains(type);
         }
 
-        internal static bool IsSessionType(ConnectionType type)
+        public static bool IsSessionType(ConnectionType type)
         {
             return !notSessions.Contains(type);
         }
