@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Mac's ObjCRuntime.Runtime: finds an object again from its handle. Handles
-// are numbers given out on first use; the table holds the objects weakly, as the native side would
-// not keep a released object.
+// are numbers given out on first use; the table keeps the object until it is disposed, as the native
+// side keeps an object until it is released.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -10,7 +10,7 @@ namespace ObjCRuntime
 {
     public static class Runtime
     {
-        private static readonly Dictionary<IntPtr, WeakReference> objects = new Dictionary<IntPtr, WeakReference>();
+        private static readonly Dictionary<IntPtr, NSObject> objects = new Dictionary<IntPtr, NSObject>();
 
         private static long lastHandle;
 
@@ -18,8 +18,8 @@ namespace ObjCRuntime
         {
             lock (objects)
             {
-                WeakReference reference;
-                return objects.TryGetValue(ptr, out reference) ? (NSObject)reference.Target : null;
+                NSObject obj;
+                return objects.TryGetValue(ptr, out obj) ? obj : null;
             }
         }
 
@@ -37,7 +37,7 @@ namespace ObjCRuntime
         {
             lock (objects)
             {
-                objects[obj.Handle] = new WeakReference(obj);
+                objects[obj.Handle] = obj;
             }
         }
 
