@@ -13,6 +13,7 @@ using Foundation;
 using Security.Tests.Mac;
 using Xunit;
 using static Security.Tests.ConnectionPanel.PanelHost;
+using static Security.Tests.ProgramHost;
 
 namespace Security.Tests.ConnectionPanel
 {

@@ -8,55 +8,21 @@ using Client.Controls;
 using Client.Scaffolds;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Business.DataSources;
-using Daldevel.RemoteDesktopManager.Kernel;
-using Daldevel.RemoteDesktopManager.Managers;
 using Foundation;
 using Security.Tests.Mac;
-using MacClient = RemoteDesktopManager.Client;
 
 namespace Security.Tests.ConnectionPanel
 {
     /// <summary>
-    /// The program started on the MariaDB data source, and the connection panel opened on one of
-    /// its entries as the program opens it: inside the entry editor window, run as a sheet. What
-    /// the person does in the windows that open is queued before.
+    /// The connection panel opened on an entry of the started program as the program opens it:
+    /// inside the entry editor window, run as a sheet. What the person does in the windows that
+    /// open is queued before.
     /// </summary>
     internal static class PanelHost
     {
         public static NSWindow Modal
         {
             get { return NSApplication.SharedApplication.ModalWindow; }
-        }
-
-        /// <summary>
-        /// Starts the program on the database with these entries saved in it.
-        /// </summary>
-        public static MySQLConnectionDataSource Start(MariaDbFixture database, params Connection[] connections)
-        {
-            Person.StartsAfresh();
-            Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, database.ConnectionString);
-            MacClient.Main(new string[0]);
-            var dataSource = (MySQLConnectionDataSource)DataSourceManager.DataSource;
-            foreach (var connection in connections)
-            {
-                dataSource.SaveConnection(connection);
-            }
-
-            dataSource.Refresh();
-            return dataSource;
-        }
-
-        public static void Stop(MariaDbFixture database)
-        {
-            DataSourceManager.DataSource = null;
-            Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, null);
-            database.Execute("DROP TABLE IF EXISTS rdm.Connections, rdm.DataSourceSettings, rdm.UserInfo, rdm.UserRoleRight");
-        }
-
-        public static Connection Find(string name)
-        {
-            return ConnectionService.Connections.Concat(PrivateConnectionService.Connections).Single(c => c.Name == name);
         }
 
         /// <summary>

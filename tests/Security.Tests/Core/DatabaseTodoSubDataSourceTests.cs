@@ -41,7 +41,7 @@ namespace Security.Tests.Core
         {
             var dataSource = Open(this.database.ConnectionString);
             var creator = Guid.NewGuid();
-            SecurityManager.UserInfoID = creator;
+            this.LogsIn("root", creator);
             var todo = new TodoEntity
             {
                 ConnectionID = Guid.NewGuid(), Name = "Renew certificate", Priority = 2, Data = "<data/>", IsPrivate = true,
@@ -65,7 +65,8 @@ namespace Security.Tests.Core
             // Another database user changes it.
             this.database.Execute("CREATE USER 'editor'@'localhost'; GRANT ALL ON rdm.* TO 'editor'@'localhost'");
             var editor = Open(new MySqlConnectionStringBuilder(this.database.ConnectionString) { UserID = "editor" }.ConnectionString);
-            SecurityManager.UserInfoID = Guid.NewGuid();
+            var modifier = Guid.NewGuid();
+            this.LogsIn("editor", modifier);
             todo.Name = "Certificate renewed";
             todo.Status = 3;
             todo.ClosedDate = new DateTime(2030, 1, 14, 17, 30, 0);
@@ -76,7 +77,7 @@ namespace Security.Tests.Core
             saved = Assert.Single(editor.Todo.GetTodo(new TodoFilter { TodoID = todo.ID }));
             Assert.Equal(new object[] { "Certificate renewed", 3, todo.ClosedDate, null, new DateTime(2030, 1, 1, 8, 0, 0) }, new object[] { saved.Name, saved.Status, saved.ClosedDate, saved.AssignedToUserID, saved.CreationDate });
             row = Row(editor, todo.ID);
-            Assert.Equal(SecurityManager.UserInfoID.ToString(), row["UserInfoID"].ToString());
+            Assert.Equal(modifier.ToString(), row["UserInfoID"].ToString());
             Assert.Equal("root", row["CreatedByLoggedUserName"]);
             Assert.Equal("editor", row["ModifiedLoggedUserName"]);
         }
@@ -86,9 +87,9 @@ namespace Security.Tests.Core
         {
             var todos = Open(this.database.ConnectionString).Todo;
             Guid connectionA = Guid.NewGuid(), connectionB = Guid.NewGuid(), owner1 = Guid.NewGuid(), owner2 = Guid.NewGuid(), owner3 = Guid.NewGuid();
-            var a = Save(todos, "a", connectionA, owner1, 1, new DateTime(2030, 1, 1), new DateTime(2029, 6, 1));
-            var b = Save(todos, "b", connectionA, owner2, 2, new DateTime(2030, 1, 10), new DateTime(2029, 6, 10));
-            var c = Save(todos, "c", connectionB, owner3, 3, new DateTime(2030, 1, 20), new DateTime(2029, 6, 20));
+            var a = this.Save(todos, "a", connectionA, owner1, 1, new DateTime(2030, 1, 1), new DateTime(2029, 6, 1));
+            var b = this.Save(todos, "b", connectionA, owner2, 2, new DateTime(2030, 1, 10), new DateTime(2029, 6, 10));
+            var c = this.Save(todos, "c", connectionB, owner3, 3, new DateTime(2030, 1, 20), new DateTime(2029, 6, 20));
             var mine = new[] { a, b, c };
             Func<TodoFilter, string> find = filter => string.Concat(todos.GetTodo(filter).Where(t => mine.Contains(t.ID)).Select(t => t.Name).OrderBy(n => n));
 
@@ -115,7 +116,7 @@ namespace Security.Tests.Core
             var todos = Open(this.database.ConnectionString).Todo;
             var connection = new Connection { ID = Guid.NewGuid() };
             var other = Guid.NewGuid();
-            var ids = new[] { Save(todos, "a", connection.ID), Save(todos, "b", connection.ID), Save(todos, "c", other) };
+            var ids = new[] { this.Save(todos, "a", connection.ID), this.Save(todos, "b", connection.ID), this.Save(todos, "c", other) };
 
             using (var sql = new MySqlConnection(this.database.ConnectionString))
             {
@@ -153,12 +154,27 @@ namespace Security.Tests.Core
             Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, connectionString);
             var dataSource = new MySQLConnectionDataSource();
             dataSource.Open();
+            DataSourceManager.DataSource = dataSource;
             return dataSource;
         }
 
-        private static Guid Save(TodoSubDataSource todos, string name, Guid connectionID, Guid? owner = null, int status = 0, DateTime? due = null, DateTime? created = null)
+        /// <summary>
+        /// Gives the database user a row with this ID, which the open data source finds as a login
+        /// finds its user.
+        /// </summary>
+        private void LogsIn(string name, Guid id)
         {
-            SecurityManager.UserInfoID = owner ?? Guid.NewGuid();
+            this.database.Execute(string.Format("REPLACE INTO rdm.UserInfo (ID, Name) VALUES ('{0}', '{1}')", id, name));
+            DataSourceManager.DataSource.Refresh();
+        }
+
+        private Guid Save(TodoSubDataSource todos, string name, Guid connectionID, Guid? owner = null, int status = 0, DateTime? due = null, DateTime? created = null)
+        {
+            if (owner != null)
+            {
+                this.LogsIn("root", owner.Value);
+            }
+
             var todo = new TodoEntity { Name = name, ConnectionID = connectionID, Status = status, DueDate = due, CreationDate = created ?? DateTime.UtcNow.Date };
             todos.SaveTodo(todo);
             return todo.ID;

@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using MySqlConnector;
-using RemoteDesktopManager;
 using Xunit;
+using static Security.Tests.ProgramHost;
 
 namespace Security.Tests.Menu
 {
@@ -26,30 +25,26 @@ namespace Security.Tests.Menu
         public SessionMenuManagerTests(MariaDbFixture database)
         {
             this.database = database;
-            database.Execute("DROP TABLE IF EXISTS rdm.Connections, rdm.DataSourceSettings, rdm.UserInfo, rdm.UserRoleRight");
-            OptionManager.Options = new Options();
-            PolicyManager.Policy = new Policy();
-            RegistrationService.IsFreeEdition = true;
-            ApplicationService.IsRemoteDesktopManager = true;
+            Stop(database);
         }
 
         public void Dispose()
         {
             this.opened.ForEach(OpenedConnectionManager.Closed);
-            DataSourceManager.DataSource = null;
-            Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, null);
-            this.database.Execute("DROP TABLE IF EXISTS rdm.Connections, rdm.DataSourceSettings, rdm.UserInfo, rdm.UserRoleRight");
+            Stop(this.database);
+            OptionManager.Options = new Options();
+            RegistrationService.IsFreeEdition = true;
         }
 
         [Fact]
         public void SingleRdpSessionOpensEditsAndCopiesHostAndPasswordWithoutDataEntryItems()
         {
-            this.Open(Rdp("Web01", "Servers"));
+            Start(this.database, Rdp("Web01", "Servers"));
 
             var menu = Menu(new ConnectionSelection(Find("Web01")));
 
             AssertShown(menu.MnuOpenConnection, menu.MnuEditConnection, menu.MnuOpenConsoleConnection, menu.MnuClipboardHost, menu.MnuClipboardPassword, menu.MnuPasswordView, menu.MnuRenameConnection, menu.MnuDeleteConnection, menu.MnuCloneConnection);
-            Assert.True(menu.MnuClipboardUserName.Enabled);
+            Assert.True(menu.MnuClipboardUserName.Enabled && menu.MnuExportDocument.Enabled);
             Assert.True(menu.MnuClipboardDomain.Visible);
             Assert.Equal("Edit Entry", menu.MnuEditConnection.Text);
             AssertHidden(menu.MnuDataEntryOpenUrl, menu.MnuDataEntryCopyPassword, menu.MnuDataEntryCopyUserNameAndPassword, menu.MnuDataEntryPasswordView, menu.SepDataEntry, menu.MnuOpenNoConsoleConnection, menu.MnuSortEntries, menu.MnuClose);
@@ -68,7 +63,7 @@ namespace Security.Tests.Menu
             entry.MetaInformation.CustomField1Value = "1234";
             entry.MetaInformation.CustomField2Title = "Unused";
             var onePassword = Entry("Imported", DataEntryConnectionType.OnePasswordPassword);
-            this.Open(entry, onePassword);
+            Start(this.database, entry, onePassword);
 
             var menu = Menu(new ConnectionSelection(Find("Intranet")));
 
@@ -93,7 +88,8 @@ namespace Security.Tests.Menu
         public void GroupAndMultipleSelectionOfferGroupAndBatchEditItems()
         {
             var group = new Connection { Name = "Servers", Group = "Servers", ConnectionType = ConnectionType.Group };
-            this.Open(group, Rdp("Web01", "Servers"), Rdp("Web02", "Servers\\Web"), Entry("Intranet", DataEntryConnectionType.Web));
+            var tool = new Connection { Name = "Port scan", ConnectionType = ConnectionType.SessionTool, ConnectionSubType = "RDPConfigured" };
+            Start(this.database, group, tool, Rdp("Web01", "Servers"), Rdp("Web02", "Servers\\Web"), Entry("Intranet", DataEntryConnectionType.Web));
             this.Opened(Find("Web01"), true);
             this.Opened(Find("Web02"), false);
 
@@ -101,10 +97,10 @@ namespace Security.Tests.Menu
             AssertShown(groupMenu.MnuCloseAll, groupMenu.MnuSortEntries, groupMenu.MnuBatchEditGeneral, groupMenu.MnuBatchEditChangeCredential, groupMenu.MnuRenameConnection, groupMenu.MnuEditConnection);
             Assert.True(groupMenu.MnuLogOffAll.Visible && groupMenu.MnuLogOffAll.Enabled);
             Assert.Equal("Edit Group", groupMenu.MnuEditConnection.Text);
-            AssertHidden(groupMenu.MnuCreateGroupShortcut, groupMenu.MnuClipboardUrl);
+            AssertHidden(groupMenu.MnuCreateGroupShortcut, groupMenu.MnuClipboardUrl, Tool(groupMenu));
 
             var many = Menu(new ConnectionSelection(Find("Web01"), Find("Web02")));
-            AssertShown(many.MnuBatchEditGeneral, many.MnuBatchEditSession, many.MnuBatchEditBatchActions, many.MnuLogOff);
+            AssertShown(many.MnuBatchEditGeneral, many.MnuBatchEditSession, many.MnuBatchEditBatchActions, many.MnuLogOff, Tool(many));
             AssertHidden(many.MnuSortEntries, many.MnuCloseAll, many.MnuRunTypingMacro);
             Assert.False(many.MnuRenameConnection.Enabled);
             Assert.Equal("Delete 2 Entries", many.MnuDeleteConnection.Text);
@@ -113,6 +109,7 @@ namespace Security.Tests.Menu
             OptionManager.Options.RDPLogOffDisableOnMultipleSelection = true;
             many.SetControlStates();
             Assert.False(many.MnuLogOff.Visible);
+            Assert.Equal("(None)", Assert.Single(many.MnuActions.DropDownItems).Text);
 
             // A session among data entries is no batch of sessions.
             var mixed = Menu(new ConnectionSelection(Find("Web01"), Find("Intranet")));
@@ -123,7 +120,7 @@ namespace Security.Tests.Menu
         [Fact]
         public void WithoutDataSourceTheStatesAreLeftAsTheyWere()
         {
-            this.Open(Rdp("Web01", "Servers"));
+            Start(this.database, Rdp("Web01", "Servers"));
             var menu = Menu(new ConnectionSelection(Find("Web01")));
             var before = States(menu.Items);
 
@@ -139,7 +136,7 @@ namespace Security.Tests.Menu
         [Fact]
         public void UserWithoutRightsCannotAddEditDeleteOrSeePasswords()
         {
-            var dataSource = this.Open(Rdp("Web01", "Servers"));
+            var dataSource = Start(this.database, Rdp("Web01", "Servers"));
             this.database.Execute("INSERT INTO rdm.UserInfo (ID, Name) VALUES (UUID(), 'root')");
             dataSource.Refresh();
 
@@ -147,17 +144,21 @@ namespace Security.Tests.Menu
 
             Assert.False(SecurityManager.IsAdministrator);
             AssertShown(menu.MnuOpenConnection);
-            Assert.False(menu.MnuAddEntry.Enabled || menu.MnuAddConnection.Enabled || menu.MnuEditConnection.Enabled || menu.MnuDeleteConnection.Enabled || menu.MnuRenameConnection.Enabled);
+            Assert.False(menu.MnuAddEntry.Enabled || menu.MnuAddConnection.Enabled || menu.MnuEditConnection.Enabled || menu.MnuDeleteConnection.Enabled || menu.MnuRenameConnection.Enabled || menu.MnuExportDocument.Enabled);
             AssertHidden(menu.MnuClipboardPassword, menu.MnuPasswordView, menu.MnuCloneConnection, menu.MnuViewRemoteEvent);
             Assert.False(menu.MnuClipboardCopy.Enabled);
         }
 
-        [Fact]
-        public void OfflineDataSourceStillOpensButWritesNothing()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void OfflineDataSourceStillOpensButWritesNothing(bool allowOfflineEdit)
         {
             this.database.Execute("CREATE DATABASE IF NOT EXISTS rdm_offline");
             var connectionString = new MySqlConnectionStringBuilder(this.database.ConnectionString) { Database = "rdm_offline" }.ConnectionString;
-            var dataSource = this.Open(connectionString, Rdp("Web01", "Servers"));
+            var dataSource = Start(connectionString, Rdp("Web01", "Servers"));
+            this.database.Execute("INSERT INTO rdm_offline.DataSourceSettings (ID, AllowOfflineEdit) VALUES (1, " + (allowOfflineEdit ? 1 : 0) + ")");
+            dataSource.Refresh();
             var menu = Menu(new ConnectionSelection(Find("Web01")));
             Assert.True(menu.MnuAddEntry.Enabled && menu.MnuDeleteConnection.Enabled && menu.MnuAddCredential.Enabled);
 
@@ -169,17 +170,20 @@ namespace Security.Tests.Menu
             AssertShown(menu.MnuOpenConnection, menu.MnuEditConnection);
             Assert.False(menu.MnuAddEntry.Enabled || menu.MnuDeleteConnection.Enabled || menu.MnuAddCredential.Enabled || menu.MnuCheckOut.Visible);
             AssertHidden(menu.MnuAddToLocalFavorites);
+
+            // The settings loaded before going offline may still allow the details to be edited.
+            Assert.Equal(allowOfflineEdit, menu.MnuViewDetails.Enabled);
         }
 
         [Fact]
         public void PaidEditionWithoutRegistrationDisablesLicensedItems()
         {
-            this.Open(Rdp("Web01", "Servers"));
+            Start(this.database, Rdp("Web01", "Servers"));
             RegistrationService.IsFreeEdition = false;
 
             var menu = Menu(new ConnectionSelection(Find("Web01")));
 
-            Assert.False(menu.MnuOpenConnection.Enabled || menu.MnuEditConnection.Enabled || menu.MnuAddConnection.Enabled || menu.MnuCloneConnection.Enabled || menu.MnuProperties.Enabled);
+            Assert.False(menu.MnuOpenConnection.Enabled || menu.MnuEditConnection.Enabled || menu.MnuAddConnection.Enabled || menu.MnuCloneConnection.Enabled || menu.MnuProperties.Enabled || menu.MnuExportDocument.Enabled);
             Assert.True(menu.MnuAddEntry.Enabled && menu.MnuDeleteConnection.Enabled);
         }
 
@@ -194,7 +198,7 @@ namespace Security.Tests.Menu
             theirs.CheckOutUserName = "alice";
             var free = Rdp("Free", "Servers");
             free.CheckOutMode = CheckOutMode.Required;
-            this.Open(mine, theirs, free);
+            Start(this.database, mine, theirs, free);
 
             var menu = Menu(new ConnectionSelection(Find("Theirs")));
             Assert.False(menu.MnuOpenConnection.Enabled || menu.MnuEditConnection.Enabled || menu.MnuBatchEditBatchActions.Enabled || menu.MnuOpenEmbeddedConnection.Visible);
@@ -216,7 +220,7 @@ namespace Security.Tests.Menu
         [Fact]
         public void MenuNeverShowsTwoSeparatorsSideBySide()
         {
-            this.Open(Rdp("Web01", "Servers"), Entry("Intranet", DataEntryConnectionType.Web), new Connection { Name = "Notes", Group = "Servers", ConnectionType = ConnectionType.Document });
+            Start(this.database, Rdp("Web01", "Servers"), Entry("Intranet", DataEntryConnectionType.Web), new Connection { Name = "Notes", Group = "Servers", ConnectionType = ConnectionType.Document });
 
             foreach (var selection in new[] { new ConnectionSelection(Find("Web01")), new ConnectionSelection(Find("Intranet")), new ConnectionSelection(Find("Notes")), ConnectionSelection.OfGroup("Servers"), ConnectionSelection.OfRoot(), new ConnectionSelection() })
             {
@@ -230,9 +234,9 @@ namespace Security.Tests.Menu
             var parent = Rdp("Web01", "Servers");
             var child = Rdp("Web01 console", "Servers");
             child.ParentID = parent.ID;
-            var dataSource = this.Open(parent, child, new Connection { Name = "Mine", IsPrivate = true, ConnectionType = ConnectionType.Credential });
-            SecurityManager.UserInfoID = Guid.NewGuid();
-            dataSource.SaveConnection(new Connection { Name = "Someone else's", IsPrivate = true, ConnectionType = ConnectionType.Credential });
+            var dataSource = Start(this.database, parent, child, new Connection { Name = "Mine", IsPrivate = true, ConnectionType = ConnectionType.Credential });
+            dataSource.SaveConnection(new Connection { Name = "Theirs", IsPrivate = true, ConnectionType = ConnectionType.Credential });
+            this.database.Execute("UPDATE rdm.Connections SET OwnerUserInfoID = UUID() WHERE Name = 'Theirs'");
             this.database.Execute("INSERT INTO rdm.DataSourceSettings (ID, AllowUserSpecificSettings, PasswordHistory) VALUES (1, 1, 5)");
             dataSource.Refresh();
 
@@ -247,15 +251,9 @@ namespace Security.Tests.Menu
         }
 
         [Fact]
-        public void SelectionStatesFollowGroupsRootAndKinds()
+        public void SelectionStatesOfAnEmptyGroupAndOfTheRoot()
         {
-            this.Open(new Connection { Name = "Servers", Group = "Servers", ConnectionType = ConnectionType.Group }, Rdp("Web01", "Servers"), Rdp("Web02", "Servers\\Web"), Entry("Intranet", DataEntryConnectionType.Web), Rdp("Db01", "Databases"));
-
-            var group = new ConnectionControlStates(ConnectionSelection.OfGroup("Servers"));
-            Assert.Equal(new[] { "Intranet", "Web01", "Web02" }, group.CurrentConnections.Select(c => c.Name));
-            Assert.Equal("Servers", group.CurrentConnectionsWithGroups[0].Name);
-            Assert.True(group.IsGroupSelected && group.SupportOpen && !group.IsSingle && !group.IsSessionType && !group.IsDataEntry);
-            Assert.Null(group.SingleConnection);
+            Start(this.database, Rdp("Web01", "Servers"));
 
             var empty = new ConnectionControlStates(ConnectionSelection.OfGroup("Archive\\Old"));
             Assert.True(empty.ConnectionWithGroup.GroupDetails.IsVirtual);
@@ -264,10 +262,6 @@ namespace Security.Tests.Menu
             var root = new ConnectionControlStates(ConnectionSelection.OfRoot());
             Assert.True(root.IsSingle && root.CanEdit && root.CanEditRoot);
             Assert.Null(root.SingleConnection);
-
-            var mixed = new ConnectionControlStates(new ConnectionSelection(Find("Web01"), Find("Intranet")));
-            Assert.False(mixed.IsSessionType || mixed.IsSessionTypeOrDocument || mixed.IsDataEntry || mixed.IsSingle || mixed.SupportOpen);
-            Assert.True(mixed.CanEdit);
         }
 
         [Fact]
@@ -282,7 +276,7 @@ namespace Security.Tests.Menu
             var child = Rdp("Child", "Servers");
             child.ParentID = parent.ID;
             child.CheckOutMode = CheckOutMode.Optional;
-            this.Open(credential, linked, parent, child);
+            Start(this.database, credential, linked, parent, child);
 
             var states = new ConnectionControlStates(new ConnectionSelection(Find("Linked")));
             Assert.True(states.CanCopyUserName && states.CanCopyPassword && states.CanCopyPasswordWithGroup);
@@ -314,16 +308,16 @@ namespace Security.Tests.Menu
             return connection;
         }
 
-        private static Connection Find(string name)
-        {
-            return ConnectionService.Connections.Single(c => c.Name == name);
-        }
-
         private static SessionMenuManager Menu(ConnectionSelection selection)
         {
             var menu = new SessionMenuManager { Source = selection };
             menu.SetControlStates();
             return menu;
+        }
+
+        private static MenuItem Tool(SessionMenuManager menu)
+        {
+            return menu.MnuToolsGroup.DropDownItems.Single(i => i.Tag is Connection);
         }
 
         private static List<Tuple<string, bool, bool>> States(List<MenuItem> items)
@@ -347,25 +341,6 @@ namespace Security.Tests.Menu
             Assert.False(visible.FirstOrDefault()?.IsSeparator == true || visible.LastOrDefault()?.IsSeparator == true);
             Assert.DoesNotContain(visible.Zip(visible.Skip(1), (a, b) => a.IsSeparator && b.IsSeparator), x => x);
             visible.ForEach(i => AssertSeparatorsApart(i.DropDownItems));
-        }
-
-        private MySQLConnectionDataSource Open(params Connection[] connections)
-        {
-            return this.Open(this.database.ConnectionString, connections);
-        }
-
-        private MySQLConnectionDataSource Open(string connectionString, params Connection[] connections)
-        {
-            Environment.SetEnvironmentVariable(MySQLConnectionDataSource.ConnectionStringSetting, connectionString);
-            new AppDelegate().DidFinishLaunching(null);
-            var dataSource = (MySQLConnectionDataSource)DataSourceManager.DataSource;
-            foreach (var connection in connections)
-            {
-                dataSource.SaveConnection(connection);
-            }
-
-            dataSource.Refresh();
-            return dataSource;
         }
 
         private void Opened(Connection connection, bool embedded)

@@ -11,11 +11,13 @@ namespace Daldevel.RemoteDesktopManager
     public static class ServiceInitializer
     {
         /// <summary>
-        /// Keeps the application's crash events in its data folder, and shows the messages, entry
-        /// pickers and credential editors the core asks for.
+        /// Marks the running program as the remote desktop manager, keeps its crash events in its
+        /// data folder, and shows the messages, entry pickers and credential editors the core asks
+        /// for.
         /// </summary>
         public static void Initialize()
         {
+            Kernel.ApplicationService.IsRemoteDesktopManager = true;
             AnalyticsManager.CrashEventsFilePath = Path.Combine(BaseMacClient.Current.ApplicationDescriptor.ApplicationDataFolder, "CrashEvents.log");
             Kernel.UIService.MessageHandler = message => DialogHelper.ShowMessage(message);
             Kernel.UIService.ConnectionPicker = SelectGroupController.BrowseConnection;

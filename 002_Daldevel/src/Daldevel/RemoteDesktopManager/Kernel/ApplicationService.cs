@@ -1,5 +1,3 @@
-using System.Reflection;
-
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
     public static class ApplicationService
@@ -8,6 +6,6 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// The running program is the remote desktop manager rather than another program using
         /// the core library.
         /// </summary>
-        public static bool IsRemoteDesktopManager { get; set; } = Assembly.GetEntryAssembly()?.GetName().Name == "RemoteDesktopManager";
+        public static bool IsRemoteDesktopManager { get; set; }
     }
 }

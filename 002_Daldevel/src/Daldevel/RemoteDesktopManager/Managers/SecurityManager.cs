@@ -13,12 +13,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// <summary>
         /// The ID of the data source's current user.
         /// </summary>
-        public static Guid UserInfoID { get; set; }
+        public static Guid UserInfoID
+        {
+            get { return User?.ID ?? Guid.Empty; }
+        }
 
         /// <summary>
         /// The user name the data source was opened with.
         /// </summary>
-        public static string CurrentLoggedUserName { get; set; }
+        public static string CurrentLoggedUserName
+        {
+            get { return User?.Name; }
+        }
 
         /// <summary>
         /// The user logged on to this machine.

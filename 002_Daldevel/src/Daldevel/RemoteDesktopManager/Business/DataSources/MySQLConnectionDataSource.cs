@@ -59,7 +59,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 this.ExecuteNonQuery(reader.ReadToEnd());
             }
 
-            SecurityManager.CurrentLoggedUserName = new MySqlConnectionStringBuilder(this.ConnectionString).UserID;
             this.Refresh();
         }
 
@@ -72,7 +71,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         {
             try
             {
-                var user = this.LoadUser(SecurityManager.CurrentLoggedUserName);
+                var user = this.LoadUser(new MySqlConnectionStringBuilder(this.ConnectionString).UserID);
                 var settings = this.GetData(string.Format(SELECT_SETTINGS, this.SQLTablePrefix)).Rows.Cast<DataRow>().FirstOrDefault();
                 var connections = this.GetData(string.Format(SELECT_CONNECTIONS, this.SQLTablePrefix), this.CreateParameter("@UserInfoID", this.GetGuidValue(user.ID)))
                     .Rows.Cast<DataRow>().Select(row => Connection.FromXml((string)row["Data"])).ToArray();
@@ -83,7 +82,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 }
 
                 this.CurrentUser = user;
-                SecurityManager.UserInfoID = user.ID;
                 this.Settings = settings == null ? new DataSourceSettings() : new DataSourceSettings
                 {
                     AllowUserSpecificSettings = Convert.ToBoolean(settings["AllowUserSpecificSettings"]),
