@@ -25,6 +25,13 @@ namespace Security.Tests.Mac
 
         private readonly RSACryptoServiceProvider privateKey;
 
+        static SecurityProviderCertificateTests()
+        {
+            // The user's store and key containers live under the configuration folder: a folder of
+            // the test run's own keeps other runs' certificates out of what is offered.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "security-tests-" + Guid.NewGuid().ToString("N")));
+        }
+
         public SecurityProviderCertificateTests()
         {
             Person.StartsAfresh();
