@@ -36,6 +36,7 @@ namespace HubServer
         private readonly Dictionary<Guid, AssetEntry> entries = new Dictionary<Guid, AssetEntry>();
         private readonly HttpListener listener = new HttpListener();
         private readonly string masterKey;
+        private readonly RSAParameters publicKey;
         private readonly RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(2048);
         private readonly Dictionary<Guid, Session> sessions = new Dictionary<Guid, Session>();
         private readonly List<AssetRepository> vaults;
@@ -46,6 +47,10 @@ namespace HubServer
         public Server(int port, string masterKey, IEnumerable<string> vaultNames)
         {
             this.masterKey = masterKey;
+
+            // Mono makes the key pair on its first use, which takes seconds: it is made here, not
+            // while the first caller waits for the server information.
+            this.publicKey = this.rsa.ExportParameters(false);
             this.Url = string.Format(CultureInfo.InvariantCulture, "http://127.0.0.1:{0}/", port);
             this.vaults = vaultNames.Select(name => NewVault(name, AssetRepositoryType.Default))
                 .Concat(new[] { NewVault("Personal", AssetRepositoryType.Personal) })
@@ -66,8 +71,13 @@ namespace HubServer
             new Thread(this.Listen) { IsBackground = true }.Start();
         }
 
+        /// <summary>
+        /// Stops the listener first: Mono's Close alone leaves IsListening true, and Listen would
+        /// then not end on the GetContext that fails.
+        /// </summary>
         public void Dispose()
         {
+            this.listener.Stop();
             this.listener.Close();
             this.rsa.Dispose();
         }
@@ -206,8 +216,7 @@ namespace HubServer
 
             if (route == "GET server-information")
             {
-                var key = this.rsa.ExportParameters(false);
-                return Data(new AssetServerInformation { PublicKey = new PublicKey { Exponent = StringUtils.ByteArrayToHexString(key.Exponent), Modulus = StringUtils.ByteArrayToHexString(key.Modulus) } });
+                return Data(new AssetServerInformation { PublicKey = new PublicKey { Exponent = StringUtils.ByteArrayToHexString(this.publicKey.Exponent), Modulus = StringUtils.ByteArrayToHexString(this.publicKey.Modulus) } });
             }
 
             var authorization = request.Headers["Authorization"] ?? string.Empty;
