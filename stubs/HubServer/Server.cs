@@ -65,6 +65,14 @@ namespace HubServer
         /// </summary>
         public Dictionary<Guid, AssetHandbookPage> HandbookPages { get; } = new Dictionary<Guid, AssetHandbookPage>();
 
+        /// <summary>
+        /// The entries, by their ID, as they are stored.
+        /// </summary>
+        public Dictionary<Guid, AssetEntry> Entries
+        {
+            get { return this.entries; }
+        }
+
         public void Start()
         {
             this.listener.Start();

@@ -16,7 +16,7 @@ namespace Daldevel.Hub.Interoperability.Api
     /// </summary>
     public class RestClient : IEncrypter, IDecrypter
     {
-        private const string Accept = "Accept-application/json";
+        private const string Accept = "application/json";
         private const string Authorization_Header = "Authorization";
         private const string Bearer_Prefix = "Bearer ";
         private const string ContentType = "text/json";
@@ -352,7 +352,7 @@ namespace Daldevel.Hub.Interoperability.Api
                         if ((exceptionEntity != null) && string.IsNullOrEmpty(exceptionEntity.DetailedErrorMessage) != true)
                         {
                             // Update the final message with the detailed exception
-                            exceptionMessage = "\r\n" + exceptionEntity.DetailedErrorMessage;
+                            exceptionMessage += "\r\n" + exceptionEntity.DetailedErrorMessage;
                         }
                     }
                     catch

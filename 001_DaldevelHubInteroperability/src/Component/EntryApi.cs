@@ -22,14 +22,10 @@ namespace Daldevel.Hub.Interoperability.Component
             return this.RestClient.DeleteRequest(url);
         }
 
-        /// <summary>
-        /// Query arguments are placed before the "/rdm" suffix, so any query string ends up inside
-        /// the path.
-        /// </summary>
         public InfoDataEntity<AssetEntry> Get(Guid entryID, GetEntryQueryArguments args = null)
         {
             string queryString = QueryArguments.ToQueryString(args);
-            string apiUrl = string.Format(CultureInfo.InvariantCulture, "/hub/v1/entries/{0}{1}/rdm", entryID, queryString);
+            string apiUrl = string.Format(CultureInfo.InvariantCulture, "/hub/v1/entries/{0}/rdm{1}", entryID, queryString);
             var entry = this.RestClient.GetInfoDataRequest<AssetEntry>(apiUrl);
 
             // Only a returned entity with data is decrypted, and in place with the session key; a

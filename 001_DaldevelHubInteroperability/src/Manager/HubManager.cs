@@ -61,6 +61,7 @@ namespace Daldevel.Hub.Interoperability.Manager
                 interoperabilityComponent = null;
                 assetLogin = null;
                 tokenID = Guid.Empty;
+                FirstRepository = null;
 
                 baseAddress = host.TrimEnd('/');
 
@@ -90,8 +91,8 @@ namespace Daldevel.Hub.Interoperability.Manager
                 if (result.Data != null)
                 {
                     // First() throws on an empty repository list, and the catch then turns that
-                    // into a Deny result. FirstRepository is never reset here, so after a failed
-                    // login it keeps the earlier value.
+                    // into a Deny result. FirstRepository was cleared above, so after a failed
+                    // login there is none.
                     FirstRepository = new HubVault(result.Data.Repositories.First());
                 }
 
@@ -169,9 +170,9 @@ namespace Daldevel.Hub.Interoperability.Manager
                 }
                 else
                 {
-                    // Data is null when no class matches the definition key, and this line then
-                    // throws.
-                    result.Data.Credential.Password = credential.Data.Password;
+                    // Data is null when no class matches the definition key; there is nothing to
+                    // put the password into then.
+                    if (result.Data != null) { result.Data.Credential.Password = credential.Data.Password; }
                 }
             }
 
@@ -331,7 +332,7 @@ namespace Daldevel.Hub.Interoperability.Manager
             // call failed even though the entry already exists on the server.
             if (hubRequestResult.Success && !string.IsNullOrEmpty(descriptionContent))
             {
-                var resultHandbookPage = interoperabilityComponent.HandbookPage.Update(new AssetHandbookPage { ID = hubRequestResult.Data.ID, Title = "Homepage", Content = descriptionContent, Format = AssetHandbookPageFormat.Markdown });
+                var resultHandbookPage = interoperabilityComponent.HandbookPage.Update(new AssetHandbookPage { ID = resultData.Data.ID, Title = "Homepage", Content = descriptionContent, Format = AssetHandbookPageFormat.Markdown });
 
                 if (resultHandbookPage.Result != SaveResult.Success || resultHandbookPage.Data == null)
                 {
@@ -393,7 +394,7 @@ namespace Daldevel.Hub.Interoperability.Manager
 
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(apiUrl);
             httpWebRequest.ContentType = "text/json";
-            httpWebRequest.Accept = "Accept-application/json";
+            httpWebRequest.Accept = "application/json";
             httpWebRequest.Method = verb;
 
             httpWebRequest.Headers.Add("tokenId", tokenID.ToString());

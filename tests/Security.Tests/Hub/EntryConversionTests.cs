@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Daldevel.Hub.Interoperability.Common;
 using Daldevel.Hub.Interoperability.Entities.Entries;
@@ -22,14 +23,14 @@ namespace Security.Tests.Hub
         [InlineData(typeof(BankingInformation), "BankName-v", "none")]
         [InlineData(typeof(CommandLine), "Host-v", "all")]
         [InlineData(typeof(Credential), "user", "own")]
-        [InlineData(typeof(CreditCard), "CardNumb****", "none")]
+        [InlineData(typeof(CreditCard), "****er-v", "none")]
         [InlineData(typeof(Document), null, "none")]
         [InlineData(typeof(DriverLicense), "License********", "none")]
         [InlineData(typeof(EmailAccount), "EmailAddress-v", "none")]
         [InlineData(typeof(Host), "Hostname-v", "all")]
         [InlineData(typeof(Membership), "PropMembership-v", "none")]
         [InlineData(typeof(Note), null, "none")]
-        [InlineData(typeof(Passport), "PassportNumber-v", "none")]
+        [InlineData(typeof(Passport), "****er-v", "none")]
         [InlineData(typeof(RDP), "HostName-v:2323", "all")]
         [InlineData(typeof(SIN), null, "none")]
         [InlineData(typeof(SSHPortForward), null, "all")]
@@ -69,6 +70,10 @@ namespace Security.Tests.Hub
 
             Assert.Equal(JsonConvert.SerializeObject(expected), JsonConvert.SerializeObject(back));
 
+            // A property of a key that the class does not know is skipped, wherever it stands.
+            asset.Properties = new[] { new AssetProperty("!Unlisted", AssetPropertyType.String, "x") }.Concat(asset.Properties ?? new AssetProperty[0]).ToArray();
+            Assert.Equal(JsonConvert.SerializeObject(expected), JsonConvert.SerializeObject(HubManager.ConvertAssetEntryToHubEntry(asset)));
+
             var summary = HubManager.ConvertAssetEntrySummaryToHubEntry(new AssetEntrySummary
             {
                 ID = asset.ID,
@@ -80,6 +85,14 @@ namespace Security.Tests.Hub
             });
             Assert.IsType(type, summary);
             Assert.Equal(new object[] { entry.ID, entry.VaultID, entry.Name, description, "b" }, new object[] { summary.ID, summary.VaultID, summary.Name, summary.Description, summary.Tags[1] });
+        }
+
+        [Fact]
+        public void NumberlessCardsAndLicensesAreSavedWithAMaskedSummary()
+        {
+            Assert.Equal("****", new CreditCard().ToAsset().Description);
+            Assert.Equal("****", new Passport().ToAsset().Description);
+            Assert.Equal("********", new DriverLicense().ToAsset().Description);
         }
 
         [Fact]

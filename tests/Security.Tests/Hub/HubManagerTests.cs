@@ -129,6 +129,13 @@ namespace Security.Tests.Hub
             var linked = Importer.AddEntry(new Host { Name = "Server", Hostname = "srv", Credential = { SourceCredentialID = telnet.ID } }).Data;
             Assert.Equal("pw", HubManager.GetEntry(linked.ID, true).Data.Credential.Password);
 
+            HubManager.AddEntry(new AssetEntry { Name = "Unlisted", EntryDefinitionKey = "!Unlisted" }, null);
+            var unlistedID = this.hub.Server.Entries.Values.Single(e => e.Name == "Unlisted").ID;
+            var unlisted = HubManager.GetEntry(unlistedID, true);
+            Assert.True(unlisted.Success);
+            Assert.Null(unlisted.Data);
+            HubManager.DeleteEntry(unlistedID);
+
             var unknown = HubManager.GetEntry(Guid.NewGuid(), true);
             Assert.False(unknown.Success);
             Assert.Null(unknown.Data);

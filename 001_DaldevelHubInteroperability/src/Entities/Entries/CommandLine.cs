@@ -34,7 +34,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// <param name="assetEntry">The asset entry based on which the CommandLine entity is constructed.</param>
         public CommandLine(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first key not handled below, so later known properties are skipped.
+            // A key not handled below is skipped, and the walk goes on to the next property.
             assetEntry.Properties.All(p =>
                 {
                     switch (p.PropertyDefinitionKey)
@@ -62,8 +62,8 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                             EmbeddedWaitTime = p.IntegerValues.First();
                             break;
                         default:
-                            // Ends the property walk.
-                            return false;
+                            // Skips the key; the walk goes on.
+                            break;
                     }
 
                     return true;

@@ -69,7 +69,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                     case "!IntlPhone":
                         InternationalPhone = p.StringValues.First();
                         break;
-                    default: return false;
+                    default: break;
                 }
                 return true;
             });
@@ -93,9 +93,9 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         {
             AssetEntry entry = base.ToAsset();
 
-            // Keeps all but the last 4 characters and masks the rest, so "1234567890" becomes
-            // "123456****". Numbers of 4 characters or fewer become "****".
-            entry.Description = CardNumber.Length > 4 ? CardNumber.Remove(CardNumber.Length - 4, 4) + "****" : "****";
+            // Keeps the last 4 characters and masks the rest, so "1234567890" becomes "****7890".
+            // Numbers of 4 characters or fewer, and no number, become "****".
+            entry.Description = CardNumber?.Length > 4 ? "****" + CardNumber.Substring(CardNumber.Length - 4) : "****";
 
             // The card number, codes, password, PIN and the VerifiedBy value are private. The
             // owner, type, phones and bank are public.

@@ -42,7 +42,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         // which ToAsset treats as "no date".
                         ExpirationDate = p.DateValues.First();
                         break;
-                    default: return false;
+                    default: break;
                 }
                 return true;
             });
@@ -55,8 +55,8 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         {
             AssetEntry entry = base.ToAsset();
             // Keeps all but the last 8 characters and masks the rest, so "AB12345678" becomes
-            // "AB********". Numbers of 8 characters or fewer become fully masked.
-            entry.Description = LicenseNumber.Length > 8 ? LicenseNumber.Remove(LicenseNumber.Length - 8, 8) + "********" : "********";
+            // "AB********". Numbers of 8 characters or fewer, and no number, become fully masked.
+            entry.Description = LicenseNumber?.Length > 8 ? LicenseNumber.Remove(LicenseNumber.Length - 8, 8) + "********" : "********";
 
             List<AssetProperty> properties = new List<AssetProperty>()
             {

@@ -36,8 +36,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// <param name="assetEntry"></param>
         public EmailAccount(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All ends at the first unrecognised key, because default returns false. Later
-            // properties are skipped, even if they are known. A matched key with an empty value
+            // An unrecognised key is skipped, and the walk goes on. A matched key with an empty value
             // list throws from First().
             assetEntry.Properties.All(p =>
             {
@@ -121,7 +120,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         SMTPSameSetting = p.BooleanValues.First();
                         break;
                     default:
-                        return false;
+                        break;
                 }
                 return true;
             });

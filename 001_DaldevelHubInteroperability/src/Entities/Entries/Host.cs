@@ -35,8 +35,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// <param name="assetEntry">The asset entry based on which the Host entity is constructed.</param>
         public Host(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first unknown key, so any property after one that is not
-            // "!Hostname" is never read.
+            // Any property that is not "!Hostname" is skipped.
             assetEntry.Properties.All(p =>
                 {
                     switch (p.PropertyDefinitionKey)
@@ -45,8 +44,8 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                             Hostname = p.StringValues.First();
                             break;
                         default:
-                            // Returning false ends the walk over the remaining properties.
-                            return false;
+                            // Skips the key; the walk goes on.
+                            break;
                     }
 
                     return true;

@@ -36,8 +36,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// <param name="assetEntry"></param>
         public Membership(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first unlisted key, because default returns false. An
-            // ExpirationDate placed after such a key stays DateTime.MinValue.
+            // An unlisted key is skipped. An absent ExpirationDate stays DateTime.MinValue.
             assetEntry.Properties.All(p =>
             {
                 switch (p.PropertyDefinitionKey)
@@ -51,7 +50,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         ExpirationDate = p.DateValues.First();
                         break;
                     default:
-                        return false;
+                        break;
                 }
                 return true;
             });

@@ -38,7 +38,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                     case "!StartHidden":
                         StartHidden = p.BooleanValues.First();
                         break;
-                    default: return false;
+                    default: break;
                 }
                 return true;
             });

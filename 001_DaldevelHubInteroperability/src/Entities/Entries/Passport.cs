@@ -53,7 +53,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                     case "!Country":
                         Country = p.StringValues.First();
                         break;
-                    default: return false;
+                    default: break;
                 }
                 return true;
             });
@@ -71,9 +71,9 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         {
             AssetEntry entry = base.ToAsset();
 
-            // The summary shows the passport number unmasked, even though the property itself is
-            // written as private.
-            entry.Description = PassportNumber;
+            // The property itself is written as private, so the summary shows only the last 4
+            // characters of the passport number, as the credit card does.
+            entry.Description = PassportNumber?.Length > 4 ? "****" + PassportNumber.Substring(PassportNumber.Length - 4) : "****";
 
             // The names and country are public strings. Only the passport number is private, and
             // the gender goes through the enum list.

@@ -34,8 +34,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// <param name="assetEntry">The asset entry based on which the RDP entry is constructed.</param>
         public RDP(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first unrecognised key, so properties after it stay at their
-            // defaults.
+            // An unrecognised key is skipped; fields that no property fills stay at their defaults.
             assetEntry.Properties.All(p =>
                 {
                     switch (p.PropertyDefinitionKey)
@@ -62,8 +61,8 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                             EnableNetworkLevelAuthentication = p.BooleanValues.First();
                             break;
                         default:
-                            // Ends the walk over the record's properties.
-                            return false;
+                            // Skips the key; the walk goes on.
+                            break;
                     }
 
                     return true;

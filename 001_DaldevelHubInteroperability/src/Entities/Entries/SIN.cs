@@ -34,7 +34,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                     case "!SIN":
                         PropSIN = p.StringValues.First();
                         break;
-                    default: return false;
+                    default: break;
                 }
                 return true;
             });

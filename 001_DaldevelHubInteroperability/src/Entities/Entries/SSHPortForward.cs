@@ -36,8 +36,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// </summary>
         public SSHPortForward(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first property with an unlisted key, because the default case
-            // returns false. Properties after it are not read.
+            // A property with an unlisted key is skipped, and the walk goes on.
             assetEntry.Properties.All(p =>
             {
                 switch (p.PropertyDefinitionKey)
@@ -58,7 +57,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         PortForwards = p.Entries.Select(pf => new PropPortForward(pf)).ToList();
                         break;
                     default:
-                        return false;
+                        break;
                 }
 
                 return true;

@@ -34,8 +34,8 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// </summary>
         public SSHShell(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first property whose key is not listed below, because the default
-            // case returns false. Properties after that one are left at their defaults.
+            // A property whose key is not listed below is skipped; fields that no property fills
+            // are left at their defaults.
             assetEntry.Properties.All(p =>
             {
                 switch (p.PropertyDefinitionKey)
@@ -82,7 +82,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         AlwaysAskForPassword = p.BooleanValues.First();
                         break;
                     default:
-                        return false;
+                        break;
                 }
 
                 // Returning true lets All move on to the next property.

@@ -35,8 +35,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// </summary>
         public SSHTunnel(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first property with an unlisted key, because the default case
-            // returns false. Properties after it are not read.
+            // A property with an unlisted key is skipped, and the walk goes on.
             assetEntry.Properties.All(p =>
             {
                 switch (p.PropertyDefinitionKey)
@@ -56,7 +55,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         PortForward = new PropPortForward(p.Entries.First());
                         break;
                     default:
-                        return false;
+                        break;
                 }
 
                 return true;

@@ -35,8 +35,8 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// <param name="assetEntry"></param>
         public SafetyDeposit(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first key not listed, because default returns false. Properties
-            // after it stay null. An empty value list for a listed key makes First() throw.
+            // A key not listed is skipped, and absent properties stay null. An empty value list
+            // for a listed key makes First() throw.
             assetEntry.Properties.All(p =>
             {
                 switch (p.PropertyDefinitionKey)
@@ -59,7 +59,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         Passcode = p.StringValues.First();
                         break;
                     default:
-                        return false;
+                        break;
                 }
                 return true;
             });

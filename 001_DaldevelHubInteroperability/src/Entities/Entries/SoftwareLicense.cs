@@ -36,8 +36,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// </summary>
         public SoftwareLicense(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first property whose key is not listed below, because default
-            // returns false. Known properties after that one are not read and keep their defaults.
+            // A property whose key is not listed below is skipped; absent ones keep their defaults.
             // Null or zero dates stay DateTime.MinValue when absent.
             assetEntry.Properties.All(p =>
             {
@@ -91,7 +90,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         DownloadUrl = p.StringValues.First();
                         break;
                     default:
-                        return false;
+                        break;
                 }
                 return true;
             });

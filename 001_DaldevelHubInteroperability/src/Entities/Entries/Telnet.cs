@@ -34,7 +34,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// <param name="assetEntry">The asset entry based on which the Telnet entity is constructed.</param>
         public Telnet(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first key not listed below, so order in the record matters.
+            // A key not listed below is skipped, so order in the record does not matter.
             assetEntry.Properties.All(p =>
                 {
                     switch (p.PropertyDefinitionKey)
@@ -76,9 +76,8 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                             ProxyIncludeLocaleHostConnection = p.BooleanValues.First();
                             break;
                         default:
-                            // Returning false ends the walk, leaving the remaining fields at their
-                            // defaults.
-                            return false;
+                            // Skips the key; the walk goes on.
+                            break;
                     }
 
                     return true;
@@ -181,7 +180,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                 new AssetProperty("!AlwaysAskForPw", AssetPropertyType.Bool, AlwaysAskForPassword),
                 new AssetProperty("!ProxyType", AssetPropertyType.ProxyType, ProxyType),
                 new AssetProperty("!ProxyHost", AssetPropertyType.String, ProxyHost),
-                new AssetProperty("!ProxyPort", AssetPropertyType.Enumeration, ProxyPort),
+                new AssetProperty("!ProxyPort", AssetPropertyType.Integer, ProxyPort),
                 new AssetProperty("!ProxyUsername", AssetPropertyType.String, ProxyUsername),
                 new AssetProperty("!ProxyPwd", AssetPropertyType.StringProtected, ProxyPassword),
                 new AssetProperty("!ProxyExclusion", AssetPropertyType.String, ProxyExcludedHosts),

@@ -34,8 +34,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// </summary>
         public VNC(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first property with an unlisted key, because the default case
-            // returns false. Properties after it are not read.
+            // A property with an unlisted key is skipped, and the walk goes on.
             assetEntry.Properties.All(p =>
             {
                 switch (p.PropertyDefinitionKey)
@@ -51,7 +50,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         UseVNCPwd = p.BooleanValues.First();
                         break;
                     default:
-                        return false;
+                        break;
                 }
                 
                 return true;
@@ -79,7 +78,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
             // are overwritten below.
             var assetEntry = base.ToAsset();
 
-            assetEntry.Description = Host + (!Port.Equals(22) && !Port.Equals(0) ? $":{Port}" : "");
+            assetEntry.Description = Host + (!Port.Equals(5900) && !Port.Equals(0) ? $":{Port}" : "");
 
             assetEntry.Credentials = new AssetCredentials
             {

@@ -34,8 +34,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// </summary>
         public Wayk(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All stops at the first property with an unlisted key, because the default case
-            // returns false. Properties after it are not read.
+            // A property with an unlisted key is skipped, and the walk goes on.
             assetEntry.Properties.All(p =>
             {
                 switch (p.PropertyDefinitionKey)
@@ -48,7 +47,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                         PrefAuthType = p.IntegerValues.First();
                         break;
                     default:
-                        return false;
+                        break;
                 }
                 
                 return true;

@@ -35,8 +35,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
         /// <param name="assetEntry">The asset entry based on which the Wifi entry is constructed.</param>
         public Wifi(AssetEntry assetEntry) : base(assetEntry)
         {
-            // All is used only to walk the properties; because it stops at the first false, any
-            // key not listed below ends the walk and later known properties stay unread.
+            // All is used only to walk the properties; a key not listed below is skipped.
             assetEntry.Properties.All(p =>
                 {
                     // Each case takes the first value only, and First throws if the matching value
@@ -73,9 +72,8 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                             NetworkName = p.StringValues.First();
                             break;
                         default:
-                            // Returning false stops All, so property order in the record decides
-                            // which fields get filled.
-                            return false;
+                            // Skips the key; the walk goes on.
+                            break;
                     }
 
                     return true;
