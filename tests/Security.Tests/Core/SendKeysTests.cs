@@ -16,13 +16,13 @@ namespace Security.Tests.Core
         }
 
         [Fact]
-        public void EnterPressesReturn()
+        public void EnterPressesAndReleasesReturn()
         {
             int before = CGEvent.PostedEvents.Length;
 
             SendKeys.Send("{Enter}");
 
-            Assert.Equal(new[] { ((ushort)0x24, true) }, PostedSince(before));
+            Assert.Equal(new[] { ((ushort)0x24, true), ((ushort)0x24, false) }, PostedSince(before));
         }
 
         [Theory]
@@ -30,13 +30,14 @@ namespace Security.Tests.Core
         [InlineData("{DEL}", 0x75)]
         [InlineData("CAPITALLOCK", 0x39)]
         [InlineData("{F16}", 0x6A)]
-        public void NamedKeyPressesItsMacKey(string keys, int macKeyCode)
+        [InlineData("{tab}", 0x30)]
+        public void NamedKeyPressesAndReleasesItsMacKey(string keys, int macKeyCode)
         {
             int before = CGEvent.PostedEvents.Length;
 
             SendKeys.Send(keys);
 
-            Assert.Equal(new[] { ((ushort)macKeyCode, true) }, PostedSince(before));
+            Assert.Equal(new[] { ((ushort)macKeyCode, true), ((ushort)macKeyCode, false) }, PostedSince(before));
         }
 
         [Fact]

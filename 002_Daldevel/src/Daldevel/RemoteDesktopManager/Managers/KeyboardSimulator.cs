@@ -32,5 +32,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
             ushort macKeyCode = MacKeyCodes[keyCode];
             CGEvent.Post(new CGEvent(null, macKeyCode, true), CGEventTapLocation.HID);
         }
+
+        /// <summary>
+        /// Posts the key-up event of the key.
+        /// </summary>
+        public void KeyUp(VirtualKeyCode keyCode)
+        {
+            CGEvent.Post(new CGEvent(null, MacKeyCodes[keyCode], false), CGEventTapLocation.HID);
+        }
     }
 }

@@ -143,8 +143,9 @@ namespace System.Windows.Forms
 
             if (keyConvert != VirtualKeyCode.NOOP)
             {
-                // Only the key-down is sent here; no matching key-up follows in this method.
+                // The key is pressed and released, as a single keystroke.
                 SendKeyManager.KeyboardSimulator.KeyDown(keyConvert);
+                SendKeyManager.KeyboardSimulator.KeyUp(keyConvert);
             }
             else
             {
