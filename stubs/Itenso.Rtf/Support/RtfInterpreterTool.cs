@@ -4,7 +4,6 @@
 // out; text under \v is passed on as hidden.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Itenso.Rtf.Support
 {
@@ -34,7 +33,7 @@ namespace Itenso.Rtf.Support
                 throw new ArgumentNullException(nameof(rtfDocument));
             }
 
-            Interpret(rtfDocument, false, listeners.Where(l => l != null).ToArray());
+            Interpret(rtfDocument, false, listeners);
         }
 
         private static void Interpret(IRtfGroup group, bool isHidden, IRtfInterpreterListener[] listeners)

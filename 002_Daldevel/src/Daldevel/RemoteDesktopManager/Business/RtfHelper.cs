@@ -43,9 +43,8 @@ namespace Daldevel.RemoteDesktopManager.Business
                     IsShowHiddenText = false
                 });
 
-                // The null entries in the listener array are passed through unchanged; only the
-                // text converter collects output.
-                RtfInterpreterTool.Interpret(group, new IRtfInterpreterListener[] { null, converter, null });
+                // Only the text converter collects output.
+                RtfInterpreterTool.Interpret(group, new IRtfInterpreterListener[] { converter });
 
                 return converter.PlainText;
             }
