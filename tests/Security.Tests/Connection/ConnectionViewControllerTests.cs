@@ -44,7 +44,8 @@ namespace Security.Tests.ConnectionPanel
             var linked = Rdp("Web01");
             linked.CredentialMode = CredentialMode.Credential;
             linked.CredentialConnectionID = Guid.NewGuid().ToString();
-            Start(this.database, linked);
+            // A document offers no credential source, so its stored mode has no choice in the pop-up.
+            Start(this.database, linked, new Connection { Name = "Runbook", ConnectionType = ConnectionType.Document, CredentialMode = CredentialMode.Credential });
 
             var panel = new ConnectionViewController(Find("Web01"));
             Assert.Equal(DialogResult.Cancel, Edit(panel, ReadsTheMessage(this.messages), () =>
@@ -56,6 +57,9 @@ namespace Security.Tests.ConnectionPanel
                 Clicks("Cancel");
             }));
             Assert.Equal(new[] { MsgResources.UnableToFindTheCredentialsSessionThisSettingWillBeLost }, this.messages);
+
+            var document = new ConnectionViewController(Find("Runbook"));
+            Assert.Equal(DialogResult.OK, Edit(document, () => AssertShown(document, false, "cbCredentials", "btnBrowseCredentials", "butMyCredentials", "btnSelectFromList"), () => Clicks("OK")));
 
             var template = new Connection { ConnectionType = ConnectionType.RDPConfigured, TemplateName = "Office", CredentialMode = CredentialMode.Embedded };
             template.SetUserName("office-user");
@@ -166,18 +170,18 @@ namespace Security.Tests.ConnectionPanel
             byGroup.CredentialConnectionGroup = "Credentials\\Admins";
             var shared = Credential("Shared", "Credentials\\Ops", false);
             var mine = Credential("Mine", null, true);
-            Start(this.database, byGroup, Rdp("Db01", "Data\\Sql"), Credential("Admin", "Credentials\\Admins", false), shared, mine);
+            Start(this.database, byGroup, Rdp("Db01", "Data\\Sql"), Rdp("Db02", "Data\\Web"), Credential("Admin", "Credentials\\Admins", false), shared, mine);
 
             var panel = new ConnectionViewController(Find("Web01"));
             Func<NSButton> browseCredentials = () => Outlet<NSButton>(panel, "btnBrowseCredentials");
             Assert.Equal(DialogResult.OK, Edit(
                 panel,
                 () => Field<NSButton>("butBrowse").PerformClick(null),
-                () => Chooses("Sql", "Servers"),
+                () => Chooses("Sql", "Web"),
                 () => Clicks("OK"),
                 () => Field<NSButton>("butBrowse").PerformClick(null),
                 () => Clicks("Cancel"),
-                () => Assert.Equal("Data\\Sql\\Servers", panel.ConnectionModel.Group),
+                () => Assert.Equal("Data\\Web", panel.ConnectionModel.Group),
                 () => Outlet<NSButton>(panel, "butChangeCredentialsGroup").PerformClick(null),
                 () => Chooses("Ops"),
                 () => Clicks("OK"),
@@ -195,7 +199,7 @@ namespace Security.Tests.ConnectionPanel
                 () => Clicks("Cancel"),
                 () => Clicks("OK")));
             Assert.Equal(mine.ID.ToString(), panel.Connection.CredentialConnectionID);
-            Assert.Equal("Data\\Sql\\Servers", panel.Connection.Group);
+            Assert.Equal("Data\\Web", panel.Connection.Group);
         }
 
         [Fact]

@@ -338,7 +338,7 @@ namespace Daldevel.RemoteDesktopManager
             SelectGroupController selectController = new SelectGroupController()
             {
                 ShowSessionGroup = true,
-                AllowsMultipleSelection = true
+                AllowsMultipleSelection = false
             };
 
             // The group tree comes from the private vault when it is current, and from the main
@@ -358,8 +358,8 @@ namespace Daldevel.RemoteDesktopManager
             StringBuilder newGroup = new StringBuilder();
             foreach (TreeListNode node in selectController.SelectedNodes)
             {
-                // Root nodes (no parent) are skipped. The tags of the remaining selected nodes are
-                // joined with a backslash, e.g. tags "A" and "B" give "A\B".
+                // Root nodes (no parent) are skipped. A node's tag is its whole group path, and an
+                // entry has one group, so only one node can be picked.
                 if (node.ParentNode != null)
                 {
                     if (newGroup.Length > 0)
@@ -776,8 +776,8 @@ namespace Daldevel.RemoteDesktopManager
                 if (control == ConnectionModel)
                 {
                     // Monitor selection is enabled only for types that support dual monitors, and
-                    // only when the entry is not docked.
-                    DisplayMonitorEnabled = _supportDualMonitor && ConnectionModel.Connection.DisplayMode != ConnectionDisplayMode.Docked;
+                    // only when the entry is neither docked nor in the tab bar.
+                    DisplayMonitorEnabled = _supportDualMonitor && ConnectionModel.Connection.DisplayMode != ConnectionDisplayMode.Docked && ConnectionModel.Connection.DisplayMode != ConnectionDisplayMode.MMTabBar;
                     UnsupportedDisplayMode = false;
 
                     return;
@@ -833,7 +833,7 @@ namespace Daldevel.RemoteDesktopManager
 
             // Linked mode with no credential found falls back to the None mode offered by the
             // model.
-            if (ConnectionModel.CredentialSourceModeValue.Value == (int)CredentialMode.Credential)
+            if (ConnectionModel.CredentialSourceModeValue?.Value == (int)CredentialMode.Credential)
             {
                 if (ConnectionModel.CredentialConnection == null)
                 {
@@ -843,15 +843,15 @@ namespace Daldevel.RemoteDesktopManager
 
             // Fields that belong to modes other than the selected one are cleared, so stale links
             // are not saved with the entry.
-            if (ConnectionModel.CredentialSourceModeValue.Value == (int)CredentialMode.None)
+            if (ConnectionModel.CredentialSourceModeValue?.Value == (int)CredentialMode.None)
             {
                 Connection.CredentialConnectionID = string.Empty;
             }
-            if (ConnectionModel.CredentialSourceModeValue.Value != (int)CredentialMode.Credential)
+            if (ConnectionModel.CredentialSourceModeValue?.Value != (int)CredentialMode.Credential)
             {
                 Connection.CredentialConnectionGroup = string.Empty;
             }
-            if (ConnectionModel.CredentialSourceModeValue.Value != (int)CredentialMode.PrivilegedAccessManagement)
+            if (ConnectionModel.CredentialSourceModeValue?.Value != (int)CredentialMode.PrivilegedAccessManagement)
             {
                 Connection.PamCredentialID = string.Empty;
                 Connection.PamCredentialName = string.Empty;
@@ -956,7 +956,7 @@ namespace Daldevel.RemoteDesktopManager
             // The list picker shows only when the linked credential supports dynamic values and
             // the stored value was chosen for that same credential. Otherwise the value and
             // description are cleared.
-            if (ConnectionModel.CredentialSourceModeValue.Value == (int)CredentialMode.Credential && Kernel.CredentialTypeService.SupportCredentialDynamicValue(ConnectionModel.CredentialConnectionID, false) && CredentialDynamicConnectionID == ConnectionModel.CredentialConnectionID)
+            if (ConnectionModel.CredentialSourceModeValue?.Value == (int)CredentialMode.Credential && Kernel.CredentialTypeService.SupportCredentialDynamicValue(ConnectionModel.CredentialConnectionID, false) && CredentialDynamicConnectionID == ConnectionModel.CredentialConnectionID)
             {
                 btnSelectFromList.Hidden = false;
             }
@@ -979,11 +979,9 @@ namespace Daldevel.RemoteDesktopManager
             }
 
             cbCredentials.Hidden = hideCredential;
-            // In PrivateVault mode the browse button's visibility is left as it was.
-            if (ConnectionModel.CredentialSourceModeValue.Value != (int)CredentialMode.PrivateVault)
-            {
-                btnBrowseCredentials.Hidden = hideCredential;
-            }
+            // The browse button also shows in PrivateVault mode, where it browses the private
+            // vault's credentials.
+            btnBrowseCredentials.Hidden = hideCredential && ConnectionModel.CredentialSourceModeValue?.Value != (int)CredentialMode.PrivateVault;
         }
 
         void TransportTypeChanged(int selectedValue)
@@ -1036,7 +1034,7 @@ namespace Daldevel.RemoteDesktopManager
         void UpdateBrowseMyCredentialsButton()
         {
             // The "my credentials" button appears only in CredentialProvider mode.
-            butMyCredentials.Hidden = !(ConnectionModel.CredentialSourceModeValue.Value == (int)CredentialMode.CredentialProvider);
+            butMyCredentials.Hidden = !(ConnectionModel.CredentialSourceModeValue?.Value == (int)CredentialMode.CredentialProvider);
         }
 
         void UpdateBrowsePrivilegedCredentialsButton()
