@@ -37,13 +37,13 @@ namespace Security.Tests.Menu
         }
 
         [Fact]
-        public void SingleRdpSessionOpensEditsAndCopiesHostAndPasswordWithoutDataEntryItems()
+        public void SingleRdpSessionOpensEditsAndCopiesHostUserNameAndPasswordWithoutDataEntryItems()
         {
             Start(this.database, Rdp("Web01", "Servers"));
 
             var menu = Menu(new ConnectionSelection(Find("Web01")));
 
-            AssertShown(menu.MnuOpenConnection, menu.MnuEditConnection, menu.MnuOpenConsoleConnection, menu.MnuClipboardHost, menu.MnuClipboardPassword, menu.MnuPasswordView, menu.MnuRenameConnection, menu.MnuDeleteConnection, menu.MnuCloneConnection);
+            AssertShown(menu.MnuOpenConnection, menu.MnuEditConnection, menu.MnuOpenConsoleConnection, menu.MnuClipboardHost, menu.MnuClipboardPassword, menu.MnuClipboardUserName, menu.MnuClipboardUserNameAndPassword, menu.MnuPasswordView, menu.MnuRenameConnection, menu.MnuDeleteConnection, menu.MnuCloneConnection);
             Assert.True(menu.MnuClipboardUserName.Enabled && menu.MnuExportDocument.Enabled);
             Assert.True(menu.MnuClipboardDomain.Visible);
             Assert.Equal("Edit Entry", menu.MnuEditConnection.Text);

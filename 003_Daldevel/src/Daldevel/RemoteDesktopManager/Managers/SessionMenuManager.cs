@@ -574,13 +574,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuClipboardUrl.Visible = controlStates.IsSingle;
 
 			MnuClipboardUserNameAndPassword.Enabled = controlStates.CurrentConnectionSupported && controlStates.ConnectionWithGroup != null && controlStates.CanCopyUserNameWithGroup && controlStates.CanCopyPasswordWithGroup && isReady;
-			MnuClipboardUserNameAndPassword.Visible = copyCredentialUserName && copyCredentialPassword && !controlStates.IsDataEntry && controlStates.IsSingle && controlStates.CanCopyUserNameWithGroup && controlStates.CanCopyPasswordWithGroup;
+			MnuClipboardUserNameAndPassword.Visible = controlStates.CanCopyUserName && copyCredentialPassword && !controlStates.IsDataEntry && controlStates.IsSingle && controlStates.CanCopyUserNameWithGroup && controlStates.CanCopyPasswordWithGroup;
 
 			MnuClipboardPassword.Enabled = controlStates.CurrentConnectionSupported && controlStates.ConnectionWithGroup != null && controlStates.CanCopyPasswordWithGroup && isReady;
 			MnuClipboardPassword.Visible = copyCredentialPassword && !controlStates.IsDataEntry && controlStates.IsSingle && controlStates.CanCopyPasswordWithGroup;
 
 			MnuClipboardUserName.Enabled = controlStates.CurrentConnectionSupported && controlStates.ConnectionWithGroup != null && controlStates.CanCopyUserNameWithGroup && isReady;
-			MnuClipboardUserName.Visible = copyCredentialUserName && !controlStates.IsDataEntry && controlStates.IsSingle && controlStates.CanCopyUserNameWithGroup;
+			MnuClipboardUserName.Visible = controlStates.CanCopyUserName && !controlStates.IsDataEntry && controlStates.IsSingle && controlStates.CanCopyUserNameWithGroup;
 
 			var hasDomain = controlStates.ConnectionWithGroup != null && ActionManager.CanCopyDomain(controlStates.ConnectionWithGroup) && isReady;
 
