@@ -145,15 +145,16 @@ namespace Daldevel.RemoteDesktopManager
                 return;
             }
 
-            // Keeps only identities whose certificate and private key can both be read, keyed by
-            // identity handle. A repeated handle would make Add throw.
+            // Keeps only identities whose certificate (as X509Certificate2, which the sort below
+            // reads) and private key can both be read, keyed by identity handle. A repeated handle
+            // would make Add throw.
             var filteredOut = new Dictionary<IntPtr, KeychainCertificate>();
             foreach (var id in ids)
             {
                 var cert = KeychainCertificate.FromIdentity(id);
                 if (cert != null)
                 {
-                    var x509 = cert.Certificate;
+                    var x509 = cert.X509Certificate2;
                     if (x509 != null)
                     {
                         var key = cert.PrivateKey;
