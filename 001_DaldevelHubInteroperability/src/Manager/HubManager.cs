@@ -118,9 +118,7 @@ namespace Daldevel.Hub.Interoperability.Manager
         {
             if (interoperabilityComponent == null) { return HandleNoHubClientError<bool>(); }
 
-            DeleteInfoEntity deleteInfo = null;
-
-            deleteInfo = interoperabilityComponent.Entry.Delete(hubEntryID);
+            DeleteInfoEntity deleteInfo = interoperabilityComponent.Entry.Delete(hubEntryID);
 
             return new HubRequestResult<bool>
             {
@@ -140,11 +138,9 @@ namespace Daldevel.Hub.Interoperability.Manager
         {
             if (interoperabilityComponent == null) { return HandleNoHubClientError<HubEntry>(); }
 
-            InfoDataEntity<AssetEntry> entry = null;
-
             HubRequestResult<HubEntry> result = new HubRequestResult<HubEntry>();
 
-            entry = interoperabilityComponent.Entry.Get(id);
+            InfoDataEntity<AssetEntry> entry = interoperabilityComponent.Entry.Get(id);
 
             result.Message = entry.ErrorMessage;
             result.DetailedMessage = entry.DetailedErrorMessage;
@@ -157,9 +153,7 @@ namespace Daldevel.Hub.Interoperability.Manager
 
             if (entry.Result == SaveResult.Success && getPassword)
             {
-                InfoDataEntity<AssetCredentialsResolved> credential = null;
-
-                credential = interoperabilityComponent.Entry.ResolveCredentials(entry.Data.ID);
+                InfoDataEntity<AssetCredentialsResolved> credential = interoperabilityComponent.Entry.ResolveCredentials(entry.Data.ID);
 
                 if (credential.Result != SaveResult.Success)
                 {
@@ -185,14 +179,11 @@ namespace Daldevel.Hub.Interoperability.Manager
         /// </summary>
         public static HubRequestResult<HubEntry[]> GetEntrySummaries(Guid vaultId)
         {
-            HubEntry[] hubEntries = null;
             if (interoperabilityComponent == null) { return HandleNoHubClientError<HubEntry[]>(); }
 
-            InfoMultipleDataEntity<AssetElementSummary> entries = null;
+            InfoMultipleDataEntity<AssetElementSummary> entries = interoperabilityComponent.Folder.GetChildElements(vaultId);
 
-            entries = interoperabilityComponent.Folder.GetChildElements(vaultId);
-
-            hubEntries = entries.Data?.Select(assetElementSummary => ConvertAssetEntrySummaryToHubEntry(assetElementSummary.Entry)).ToArray();
+            HubEntry[] hubEntries = entries.Data?.Select(assetElementSummary => ConvertAssetEntrySummaryToHubEntry(assetElementSummary.Entry)).ToArray();
 
             return new HubRequestResult<HubEntry[]>
             {
@@ -222,11 +213,9 @@ namespace Daldevel.Hub.Interoperability.Manager
         {
             if (interoperabilityComponent == null) { return HandleNoHubClientError<HubVault[]>(); }
 
-            InfoMultipleDataEntity<AssetRepositorySummary> repositories = null;
-
             HubRequestResult<HubVault[]> result = new HubRequestResult<HubVault[]>();
 
-            repositories = interoperabilityComponent.Repositories.Get();
+            InfoMultipleDataEntity<AssetRepositorySummary> repositories = interoperabilityComponent.Repositories.Get();
 
             result.Message = repositories.ErrorMessage;
             result.DetailedMessage = repositories.DetailedErrorMessage;
@@ -258,11 +247,9 @@ namespace Daldevel.Hub.Interoperability.Manager
         {
             if (interoperabilityComponent == null) { return HandleNoHubClientError<HubVault>(); }
 
-            InfoDataEntity<AssetRepository> repository = null;
-
             HubRequestResult<HubVault> result = new HubRequestResult<HubVault>();
 
-            repository = interoperabilityComponent.Repository.Get(id);
+            InfoDataEntity<AssetRepository> repository = interoperabilityComponent.Repository.Get(id);
 
             result.Message = repository.ErrorMessage;
             result.DetailedMessage = repository.DetailedErrorMessage;
@@ -306,7 +293,6 @@ namespace Daldevel.Hub.Interoperability.Manager
         internal static HubRequestResult<HubEntry> AddEntry(AssetEntry entry, string descriptionContent)
         {
             if (interoperabilityComponent == null) { return HandleNoHubClientError<HubEntry>(); }
-            InfoDataEntity<AssetEntry> resultData = null;
 
             HubRequestResult<HubEntry> hubRequestResult = new HubRequestResult<HubEntry>();
 
@@ -320,7 +306,7 @@ namespace Daldevel.Hub.Interoperability.Manager
                 entry.ParentFolderID = firstVault.ID;
             }
 
-            resultData = interoperabilityComponent.Folder.CreateEntry(entry.ParentFolderID.Value, entry, new CreateEntryQueryArguments { IgnoreWarnings = true });
+            InfoDataEntity<AssetEntry> resultData = interoperabilityComponent.Folder.CreateEntry(entry.ParentFolderID.Value, entry, new CreateEntryQueryArguments { IgnoreWarnings = true });
 
             hubRequestResult.Message = resultData.ErrorMessage;
             hubRequestResult.DetailedMessage = resultData.DetailedErrorMessage;
