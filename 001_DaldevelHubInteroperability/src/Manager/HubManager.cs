@@ -83,7 +83,7 @@ namespace Daldevel.Hub.Interoperability.Manager
                 assetLogin = new AssetLogin
                 {
                     SafePassword = StringUtils.ByteArrayToHexString(EncryptionUtils.AesWithIVEncrypt(Encoding.UTF8.GetBytes(masterkey), sessionKey)),
-                    SafeSessionKey = GenerateSessionKey(serverInformation.PublicKey, sessionKey)
+                    SafeSessionKey = EncryptSessionKey(serverInformation.PublicKey, sessionKey)
                 };
 
                 var result = interoperabilityComponent.Tokens.Create(assetLogin);
@@ -412,7 +412,7 @@ namespace Daldevel.Hub.Interoperability.Manager
         /// 32 bytes become 64 hex characters, which are then encrypted with PKCS#1 v1.5 padding
         /// (fOAEP false).
         /// </summary>
-        private static string GenerateSessionKey(PublicKey publicKey, byte[] sessionKey)
+        private static string EncryptSessionKey(PublicKey publicKey, byte[] sessionKey)
         {
             var RSAKeyInfo = new RSAParameters
             {
