@@ -111,7 +111,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
 
             // The single forward is always written as one embedded entry. The default instance
             // from the property initializer is written when nothing was assigned.
-            var portForwards = new AssetEmbeddedOrReferencedEntry
+            var portForward = new AssetEmbeddedOrReferencedEntry
             {
                 EmbeddedEntry = PortForward.ToEmbeddedEntry()
             };
@@ -123,7 +123,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
                 new AssetProperty("!HostPort", AssetPropertyType.Integer, HostPort),
                 new AssetProperty("!AlwaysAskForPas", AssetPropertyType.Boolean, AlwaysAskForPassword),
                 
-                new AssetProperty("!PortForward", portForwards)
+                new AssetProperty("!PortForward", portForward)
             };
 
             return assetEntry;
