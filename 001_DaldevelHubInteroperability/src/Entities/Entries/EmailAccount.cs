@@ -196,7 +196,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
             };
 
             // Replaces the base property set with exactly these keys.
-            assetEntry.Properties = properties.ToList().ToArray();
+            assetEntry.Properties = properties.ToArray();
 
             return assetEntry;
         }

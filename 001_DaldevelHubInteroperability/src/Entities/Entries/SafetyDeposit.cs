@@ -95,7 +95,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
             };
 
             // Replaces any base properties with exactly these five.
-            assetEntry.Properties = properties.ToList().ToArray();
+            assetEntry.Properties = properties.ToArray();
 
             return assetEntry;
         }

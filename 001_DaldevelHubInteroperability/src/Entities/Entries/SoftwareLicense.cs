@@ -147,7 +147,7 @@ namespace Daldevel.Hub.Interoperability.Entities.Entries
             };
 
             // Replaces any properties the base produced. Only the keys listed here are stored.
-            assetEntry.Properties = properties.ToList().ToArray();
+            assetEntry.Properties = properties.ToArray();
 
             return assetEntry;
         }
