@@ -127,7 +127,7 @@ namespace Daldevel.Hub.Interoperability.Api
         {
             // Reads the body as raw bytes with no JSON handling, so a server error reaches the
             // caller as a WebException from GetResponse.
-            using (var response = (HttpWebResponse)CreateRequest(apiUrl, GetVerb).GetResponse())
+            using (var response = CreateRequest(apiUrl, GetVerb).GetResponse())
             {
                 return ReadCompleteStream(response.GetResponseStream());
             }
