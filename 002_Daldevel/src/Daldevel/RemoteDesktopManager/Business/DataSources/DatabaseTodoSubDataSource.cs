@@ -68,7 +68,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 DataSource.CreateParameter("@ConnectionID", DataSource.GetGuidValue(connection.ID))
             };
 
-            var result = DataSource.ExecuteNonQuery(String.Format(DELETE_TODO_FROM_CONNECTIONID, DataSource.SQLTablePrefix), transaction, parameters);
+            DataSource.ExecuteNonQuery(String.Format(DELETE_TODO_FROM_CONNECTIONID, DataSource.SQLTablePrefix), transaction, parameters);
         }
 
         /// <inheritdoc />
@@ -261,7 +261,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 					DataSource.CreateParameter("@ModifiedLoggedUserName", ToDBString(SecurityManager.CurrentLoggedUserName, 0)),
                 };
 
-                var result = DataSource.ExecuteNonQuery(String.Format(INSERT_TODO, DataSource.SQLTablePrefix), prmsInsert);
+                DataSource.ExecuteNonQuery(String.Format(INSERT_TODO, DataSource.SQLTablePrefix), prmsInsert);
             }
             else
             {
