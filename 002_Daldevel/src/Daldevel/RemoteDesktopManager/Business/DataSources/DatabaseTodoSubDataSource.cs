@@ -39,7 +39,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// <summary>
         /// Counts the to-dos with the ID.
         /// </summary>
-        private const string NotificationExists = "SELECT COUNT(*) FROM {0}Todo WHERE ID = @ID;";
+        private const string TODO_EXISTS = "SELECT COUNT(*) FROM {0}Todo WHERE ID = @ID;";
 
         /// <inheritdoc />
         public override bool IsSupported
@@ -300,7 +300,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 DataSource.CreateParameter("@ID", DataSource.GetGuidValue(id))
             };
 
-            return DataSource.ExecuteScalar(String.Format(NotificationExists, DataSource.SQLTablePrefix), param) > 0;
+            return DataSource.ExecuteScalar(String.Format(TODO_EXISTS, DataSource.SQLTablePrefix), param) > 0;
         }
     }
 }
