@@ -130,8 +130,8 @@ namespace Foundation
             var number = value as NSNumber;
             if (number != null)
             {
-                var nullable = Nullable.GetUnderlyingType(type) ?? type;
-                return nullable.IsEnum ? Enum.ToObject(nullable, number.Value) : Convert.ChangeType(number.Value, nullable);
+                var underlying = Nullable.GetUnderlyingType(type) ?? type;
+                return underlying.IsEnum ? Enum.ToObject(underlying, number.Value) : Convert.ChangeType(number.Value, underlying);
             }
             throw new ArgumentException(value.GetType().Name + " cannot be stored as " + type.Name);
         }
