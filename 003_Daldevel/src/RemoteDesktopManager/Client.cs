@@ -51,10 +51,10 @@ namespace RemoteDesktopManager
         }
 
         [DllImport("libc")]
-        public static extern IntPtr getenv(string e);
+        public static extern IntPtr getenv(string name);
 
         [DllImport("libc")]
-        public static extern int setenv(string e, string v, int o);
+        public static extern int setenv(string name, string value, int overwrite);
 
         protected override void OnRegisterServices()
         {
