@@ -83,7 +83,7 @@ namespace RemoteDesktopManager
                 {
                     // The last argument of 1 lets a launch argument overwrite a variable already
                     // present in the process environment.
-                    var res = Client.setenv(split[0], split[1], 1);
+                    Client.setenv(split[0], split[1], 1);
                 }
             }
 
@@ -147,7 +147,7 @@ namespace RemoteDesktopManager
 
                     using (var errorWindowController = new ErrorWindowController(e))
                     {
-                        var result = NSApplication.SharedApplication.RunModalForWindow(errorWindowController.Window);
+                        NSApplication.SharedApplication.RunModalForWindow(errorWindowController.Window);
                     }
                 }
                 finally

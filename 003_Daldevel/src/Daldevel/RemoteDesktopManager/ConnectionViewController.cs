@@ -438,7 +438,7 @@ namespace Daldevel.RemoteDesktopManager
             }
             else
             {
-                var result = DialogHelper.ShowMessage(MsgResources.NoPasswordsFound);
+                DialogHelper.ShowMessage(MsgResources.NoPasswordsFound);
             }
         }
         [Action("butChangeCredentialsGroupClick:")]
@@ -1046,7 +1046,7 @@ namespace Daldevel.RemoteDesktopManager
 
         void SetFirstResponder()
         {
-            bool test = txtName.BecomeFirstResponder();
+            txtName.BecomeFirstResponder();
         }
     }
 }

@@ -65,7 +65,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			{
 				if (controlStates.SingleConnection != controlStates.ConnectionWithGroup)
 				{
-					var copyCredentialPasswordWithGroup = ActionManager.CanCopyPassword(controlStates.ConnectionWithGroup);
+					ActionManager.CanCopyPassword(controlStates.ConnectionWithGroup);
 				}
 			}
 
@@ -215,7 +215,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuAddTodo.Enabled = OfflineService.IsOnlineOrWritableOffline && controlStates.IsSingle && ConnectionService.DataSource.Todo.IsSupported && !PrivateConnectionService.IsCurrent;
 			MnuAddTodo.Visible = TodoManager.IsSupported && (controlStates.IsSingle || controlStates.IsGroupSelected) && !controlStates.IsChildSelected;
 
-			var remoteCommand = RemoteCommandService.SupportsRemoteCommands(controlStates.Connection);
+			RemoteCommandService.SupportsRemoteCommands(controlStates.Connection);
 
 			MnuViewInformation.Visible = !controlStates.IsExternalRepository && SecurityManager.CanViewInformations;
 			MnuViewInformation.Enabled = controlStates.CurrentConnectionSupported && controlStates.IsSingle && !controlStates.IsSessionScriptTools;
@@ -478,7 +478,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuTraceRouteConnection.Enabled = hasHost;
 			MnuTraceRouteConnection.Visible = SessionToolManager.IsNativeSessionToolVisible(controlStates.Connection, MnuTraceRouteConnection.Tag as String);
 
-			var canExecuteInventoryReport = SecurityRoleService.CanExecuteInventoryReport(controlStates.SingleConnection);
+			SecurityRoleService.CanExecuteInventoryReport(controlStates.SingleConnection);
 
 			MnuServerHomePage.Enabled = false;
 
