@@ -23,7 +23,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			var controlStates = new ConnectionControlStates(source);
 
 			var isReady = IsReady;
-			var isReadyOrOffline = IsReadyOrOffline;
 
 			SetControlLabels(controlStates.CurrentConnections, controlStates);
 
@@ -33,8 +32,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			// CopyUserName turns off only the password flag. Any other mode leaves both flags on.
 			var copyUserName = OptionManager.Options.CredentialCopyOption != CredentialCopyOptionMode.DoNotCopy;
 			var copyPassword = OptionManager.Options.CredentialCopyOption != CredentialCopyOptionMode.CopyUserName;
-
-			var customSecurity = SecurityService.CustomSecurity;
 
 			// This requires a single data entry or credential entry selection. The same flag is
 			// later negated to hide Rename, so Rename is never offered while the user name copy
@@ -312,8 +309,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			// or for a group with a VPN.
 			MnuOpenShareFolders.Enabled = IsExecutionSupported && controlStates.IsSingle && controlStates.HasConnection && !string.IsNullOrEmpty(controlStates.Connection.Host) && (!controlStates.SupportOpen || controlStates.IsDocument || (controlStates.IsGroupSelected && controlStates.ConnectionWithGroup != null && controlStates.ConnectionWithGroup.VPN.Mode != VPNMode.None));
 
-			var vpnVisible = controlStates.IsVPNVisible && (controlStates.SupportOpen || controlStates.IsSingle || (controlStates.IsGroupSelected && controlStates.ConnectionWithGroup != null && controlStates.ConnectionWithGroup.VPN.Mode != VPNMode.None));
-
 			MnuVPN.Visible = false;
 			MnuVPN.Enabled = false;
 
@@ -326,7 +321,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuVPNClose.Visible = false;
 			MnuVPNClose.Enabled = false;
 
-			var addStateEnabled = SecurityManager.CanAdd;
 			// Cloning requires a non-root selection with a group context, add rights, and no data
 			// embedded in an attachment.
 			var manualAddEnabled = !controlStates.IsRootSelected && controlStates.ConnectionWithGroup != null && controlStates.CanAdd && !controlStates.HasEmbeddedDataInAttachment;
