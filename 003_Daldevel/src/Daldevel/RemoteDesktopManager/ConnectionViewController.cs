@@ -353,7 +353,7 @@ namespace Daldevel.RemoteDesktopManager
             }
 
             // On cancel, or when nothing is selected, the existing group is left unchanged.
-            if (DialogHelper.RunSheetForController(selectController) == DialogResult.Cancel || ArrayUtils.IsNullOrEmpty((Array)selectController.SelectedNodes)== true)
+            if (DialogHelper.RunSheetForController(selectController) == DialogResult.Cancel || ArrayUtils.IsNullOrEmpty(selectController.SelectedNodes)== true)
                 return;
             StringBuilder newGroup = new StringBuilder();
             foreach (TreeListNode node in selectController.SelectedNodes)
@@ -454,7 +454,7 @@ namespace Daldevel.RemoteDesktopManager
             // below has at most one segment per selected node.
             selectController.LoadConnectionList(Kernel.ConnectionService.Credentials);
 
-            if (DialogHelper.RunSheetForController(selectController) == DialogResult.Cancel || ArrayUtils.IsNullOrEmpty((Array)selectController.SelectedNodes) == true)
+            if (DialogHelper.RunSheetForController(selectController) == DialogResult.Cancel || ArrayUtils.IsNullOrEmpty(selectController.SelectedNodes) == true)
                 return;
             StringBuilder newGroup = new StringBuilder();
             foreach (TreeListNode node in selectController.SelectedNodes)
