@@ -168,9 +168,8 @@ namespace Daldevel.RemoteDesktopManager
 
             // Sorted by friendly name so the panel lists the certificates in a stable, readable
             // order.
-            var i2 = (from k in filteredOut orderby k.Value.X509Certificate2.FriendlyName select k.Key).ToArray();
+            IntPtr[] identitiesFiltered = (from k in filteredOut orderby k.Value.X509Certificate2.FriendlyName select k.Key).ToArray();
 
-            IntPtr[] identitiesFiltered = i2;
             ChooseIdentityPanel panel = ChooseIdentityPanel.SharedChooseIdentityPanel;
             // The controller's handle is the sheet delegate, and the result comes back through
             // createPanelDidEnd.
