@@ -148,7 +148,7 @@ namespace Daldevel.RemoteDesktopManager
             // Keeps only identities whose certificate (as X509Certificate2, which the sort below
             // reads) and private key can both be read, keyed by identity handle. A repeated handle
             // would make Add throw.
-            var filteredOut = new Dictionary<IntPtr, KeychainCertificate>();
+            var readableIdentities = new Dictionary<IntPtr, KeychainCertificate>();
             foreach (var id in ids)
             {
                 var cert = KeychainCertificate.FromIdentity(id);
@@ -160,7 +160,7 @@ namespace Daldevel.RemoteDesktopManager
                         var key = cert.PrivateKey;
                         if (key != null)
                         {
-                            filteredOut.Add(id, cert);
+                            readableIdentities.Add(id, cert);
                         }
                     }
                 }
@@ -168,7 +168,7 @@ namespace Daldevel.RemoteDesktopManager
 
             // Sorted by friendly name so the panel lists the certificates in a stable, readable
             // order.
-            IntPtr[] identitiesFiltered = (from k in filteredOut orderby k.Value.X509Certificate2.FriendlyName select k.Key).ToArray();
+            IntPtr[] identitiesFiltered = (from k in readableIdentities orderby k.Value.X509Certificate2.FriendlyName select k.Key).ToArray();
 
             ChooseIdentityPanel panel = ChooseIdentityPanel.SharedChooseIdentityPanel;
             // The controller's handle is the sheet delegate, and the result comes back through
