@@ -989,7 +989,7 @@ namespace Daldevel.RemoteDesktopManager
             SupportEmbedded = Kernel.ConnectionTypeService.SupportEmbedded(Connection.ConnectionType, Connection.ConnectionSubType, selectedValue);
             SupportExternal = Kernel.ConnectionTypeService.SupportExternal(Connection.ConnectionType, Connection.ConnectionSubType, selectedValue);
 
-            var availableDisplayModes = new List<ConnectionDisplayMode>();
+            var removedDisplayModes = new List<ConnectionDisplayMode>();
 
             // The list holds the modes to remove. Example: if external display is unsupported,
             // External is removed and an External selection moves to Docked. If external is
@@ -997,31 +997,31 @@ namespace Daldevel.RemoteDesktopManager
             // selection moves to External.
             if (!SupportExternal)
             {
-                availableDisplayModes.Add(ConnectionDisplayMode.External);
+                removedDisplayModes.Add(ConnectionDisplayMode.External);
 
                 if (ConnectionModel.DisplayModeValue.Value == (int)ConnectionDisplayMode.External)
                 {
-                    var ar = ConnectionModel.AvailableDisplayModes.ToManagedArray();
-                    ConnectionModel.DisplayModeValue = ar.FirstOrDefault(x => x.Value == (int)ConnectionDisplayMode.Docked);
+                    var displayModes = ConnectionModel.AvailableDisplayModes.ToManagedArray();
+                    ConnectionModel.DisplayModeValue = displayModes.FirstOrDefault(x => x.Value == (int)ConnectionDisplayMode.Docked);
                 }
             }
             else
             {
                 if (!SupportEmbedded)
                 {
-                    availableDisplayModes.Add(ConnectionDisplayMode.Docked);
-                    availableDisplayModes.Add(ConnectionDisplayMode.MMTabBar);
+                    removedDisplayModes.Add(ConnectionDisplayMode.Docked);
+                    removedDisplayModes.Add(ConnectionDisplayMode.MMTabBar);
                     if (ConnectionModel.DisplayModeValue.Value != (int)ConnectionDisplayMode.External)
                     {
-                        var ar = ConnectionModel.AvailableDisplayModes.ToManagedArray();
-                        ConnectionModel.DisplayModeValue = ar.FirstOrDefault(x => x.Value == (int)ConnectionDisplayMode.External);
+                        var displayModes = ConnectionModel.AvailableDisplayModes.ToManagedArray();
+                        ConnectionModel.DisplayModeValue = displayModes.FirstOrDefault(x => x.Value == (int)ConnectionDisplayMode.External);
                     }
                 }
             }
 
             // The available modes are the model's modes minus those listed above.
-            var ar2 = ConnectionModel.AvailableDisplayModes.ToManagedArray().Where(a => availableDisplayModes.Contains((ConnectionDisplayMode)a.Value) == false);
-            AvailableDisplayModes = NSArray.FromNSObjects(ar2.ToArray());
+            var remainingDisplayModes = ConnectionModel.AvailableDisplayModes.ToManagedArray().Where(a => removedDisplayModes.Contains((ConnectionDisplayMode)a.Value) == false);
+            AvailableDisplayModes = NSArray.FromNSObjects(remainingDisplayModes.ToArray());
         }
 
         void UpdateShowEmbededCredentialButton()
