@@ -744,13 +744,13 @@ namespace Daldevel.RemoteDesktopManager
             nfloat width = bHeader.Frame.Width;
             View.PreferredSize = new CGSize(width, height);
         }
-        public override void ObserveValue(NSString keyPath, NSObject control, NSDictionary change, IntPtr context)
+        public override void ObserveValue(NSString keyPath, NSObject ofObject, NSDictionary change, IntPtr context)
         {
             // These three key paths all refresh the credential controls. The early return keeps
             // them from reaching the base class.
             if (keyPath == "DisplayModeValue" || keyPath == "CredentialSourceModeValue" || keyPath == "CredentialConnectionID")
             {
-                if (control == ConnectionModel)
+                if (ofObject == ConnectionModel)
                 {
                     UpdateShowEmbededCredentialButton();
                     UpdateFormForCredentialMode();
@@ -773,7 +773,7 @@ namespace Daldevel.RemoteDesktopManager
             }
             if (keyPath == "Connection.DisplayMode")
             {
-                if (control == ConnectionModel)
+                if (ofObject == ConnectionModel)
                 {
                     // Monitor selection is enabled only for types that support dual monitors, and
                     // only when the entry is neither docked nor in the tab bar.
@@ -785,7 +785,7 @@ namespace Daldevel.RemoteDesktopManager
             }
             if (keyPath == "TransportTypeValue")
             {
-                if (control == ConnectionModel)
+                if (ofObject == ConnectionModel)
                 {
                     // The new value arrives as an NSNumber. A missing value is ignored, and the
                     // modes stay as they were.
@@ -799,7 +799,7 @@ namespace Daldevel.RemoteDesktopManager
                 }
             }
 
-            base.ObserveValue(keyPath, control, change, context);
+            base.ObserveValue(keyPath, ofObject, change, context);
         }
         public override bool OnBeforeOKClick()
         {
