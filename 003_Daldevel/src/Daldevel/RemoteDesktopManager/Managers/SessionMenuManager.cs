@@ -162,8 +162,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
 			// When multiple RDP sessions are selected and the option to disable log off on
 			// multiple selection is set, this hides single log off and disables log off all.
-			var oneButtonAllConnectionMute = controlStates.CurrentConnections.Length > 1 && OptionManager.Options.RDPLogOffDisableOnMultipleSelection;
-			MnuLogOff.Visible = controlStates.SupportLogOff && controlStates.CanCloseConnection && controlStates.LogOffEnabled && !oneButtonAllConnectionMute && !controlStates.IsDataEntry;
+			var logOffDisabledOnMultipleSelection = controlStates.CurrentConnections.Length > 1 && OptionManager.Options.RDPLogOffDisableOnMultipleSelection;
+			MnuLogOff.Visible = controlStates.SupportLogOff && controlStates.CanCloseConnection && controlStates.LogOffEnabled && !logOffDisabledOnMultipleSelection && !controlStates.IsDataEntry;
 
 			var isFocusSupported = ConnectionManager.CanFocusConnection(controlStates.CurrentConnections);
 
@@ -177,7 +177,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuClose.Enabled = closeAvailable;
 			MnuCloseAll.Visible = (ApplicationService.IsRemoteDesktopManager && controlStates.IsGroupSelected) ? ConnectionManager.CanCloseConnections(controlStates.CurrentConnections) && controlStates.CurrentConnections.Count() > 1 : false;
 			MnuLogOffAll.Visible = (ApplicationService.IsRemoteDesktopManager && controlStates.IsGroupSelected) ? ConnectionManager.CanLogOffConnections(controlStates.CurrentConnections) : false;
-			MnuLogOffAll.Enabled = !oneButtonAllConnectionMute;
+			MnuLogOffAll.Enabled = !logOffDisabledOnMultipleSelection;
 
 			MnuReconnect.Visible = !controlStates.IsDataEntry && OpenedConnectionManager.IsOpenedEmbedded(controlStates.Connection);
 			MnuReconnect.Enabled = MnuClose.Enabled && isReadyOrOfflineAndLicenseNotExpired;
