@@ -365,9 +365,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			// For one selected entry, the session type must support user settings. Multiple or
 			// empty selections pass this check, and the Length and HasConnection checks on the
 			// next lines handle them.
-			var connectionEntry = controlStates.CurrentConnections.Length == 1 ? controlStates.IsSessionType && ConnectionTypeService.SupportUserSettings(controlStates.Connection.ConnectionType, controlStates.Connection.ConnectionSubType) : true;
-			MnuBatchEditConnectionOverride.Enabled = (ConnectionOverrideService.ConnectionUserOverrideEnabled && controlStates.CurrentConnections.Length > 0 && controlStates.HasConnection) && connectionEntry && ConnectionService.DataSourceSettings != null && ConnectionService.DataSourceSettings.AllowUserSpecificSettings && !PrivateConnectionService.IsCurrent && isReady;
-			MnuBatchEditConnectionLocalOverride.Enabled = (ConnectionOverrideService.ConnectionLocalOverrideEnabled && controlStates.CurrentConnections.Length > 0 && controlStates.HasConnection) && connectionEntry && ConnectionService.DataSourceSettings != null && ConnectionService.DataSourceSettings.AllowLocalSpecificSettings && !PrivateConnectionService.IsCurrent && isReady;
+			var supportsUserSettings = controlStates.CurrentConnections.Length == 1 ? controlStates.IsSessionType && ConnectionTypeService.SupportUserSettings(controlStates.Connection.ConnectionType, controlStates.Connection.ConnectionSubType) : true;
+			MnuBatchEditConnectionOverride.Enabled = (ConnectionOverrideService.ConnectionUserOverrideEnabled && controlStates.CurrentConnections.Length > 0 && controlStates.HasConnection) && supportsUserSettings && ConnectionService.DataSourceSettings != null && ConnectionService.DataSourceSettings.AllowUserSpecificSettings && !PrivateConnectionService.IsCurrent && isReady;
+			MnuBatchEditConnectionLocalOverride.Enabled = (ConnectionOverrideService.ConnectionLocalOverrideEnabled && controlStates.CurrentConnections.Length > 0 && controlStates.HasConnection) && supportsUserSettings && ConnectionService.DataSourceSettings != null && ConnectionService.DataSourceSettings.AllowLocalSpecificSettings && !PrivateConnectionService.IsCurrent && isReady;
 
 			// With nothing selected, this can move the current group itself; otherwise it needs
 			// edit and move rights.
