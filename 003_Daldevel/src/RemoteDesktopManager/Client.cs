@@ -51,10 +51,10 @@ namespace RemoteDesktopManager
         }
 
         [DllImport("libc")]
-        public static extern IntPtr getenv(string e);
+        public static extern IntPtr getenv(string name);
 
         [DllImport("libc")]
-        public static extern int setenv(string e, string v, int o);
+        public static extern int setenv(string name, string value, int overwrite);
 
         protected override void OnRegisterServices()
         {
@@ -83,7 +83,7 @@ namespace RemoteDesktopManager
                 {
                     // The last argument of 1 lets a launch argument overwrite a variable already
                     // present in the process environment.
-                    var res = Client.setenv(split[0], split[1], 1);
+                    Client.setenv(split[0], split[1], 1);
                 }
             }
 
@@ -147,7 +147,7 @@ namespace RemoteDesktopManager
 
                     using (var errorWindowController = new ErrorWindowController(e))
                     {
-                        var result = NSApplication.SharedApplication.RunModalForWindow(errorWindowController.Window);
+                        NSApplication.SharedApplication.RunModalForWindow(errorWindowController.Window);
                     }
                 }
                 finally

@@ -353,7 +353,7 @@ namespace Daldevel.RemoteDesktopManager
             }
 
             // On cancel, or when nothing is selected, the existing group is left unchanged.
-            if (DialogHelper.RunSheetForController(selectController) == DialogResult.Cancel || ArrayUtils.IsNullOrEmpty((Array)selectController.SelectedNodes)== true)
+            if (DialogHelper.RunSheetForController(selectController) == DialogResult.Cancel || ArrayUtils.IsNullOrEmpty(selectController.SelectedNodes)== true)
                 return;
             StringBuilder newGroup = new StringBuilder();
             foreach (TreeListNode node in selectController.SelectedNodes)
@@ -438,7 +438,7 @@ namespace Daldevel.RemoteDesktopManager
             }
             else
             {
-                var result = DialogHelper.ShowMessage(MsgResources.NoPasswordsFound);
+                DialogHelper.ShowMessage(MsgResources.NoPasswordsFound);
             }
         }
         [Action("butChangeCredentialsGroupClick:")]
@@ -454,7 +454,7 @@ namespace Daldevel.RemoteDesktopManager
             // below has at most one segment per selected node.
             selectController.LoadConnectionList(Kernel.ConnectionService.Credentials);
 
-            if (DialogHelper.RunSheetForController(selectController) == DialogResult.Cancel || ArrayUtils.IsNullOrEmpty((Array)selectController.SelectedNodes) == true)
+            if (DialogHelper.RunSheetForController(selectController) == DialogResult.Cancel || ArrayUtils.IsNullOrEmpty(selectController.SelectedNodes) == true)
                 return;
             StringBuilder newGroup = new StringBuilder();
             foreach (TreeListNode node in selectController.SelectedNodes)
@@ -744,13 +744,13 @@ namespace Daldevel.RemoteDesktopManager
             nfloat width = bHeader.Frame.Width;
             View.PreferredSize = new CGSize(width, height);
         }
-        public override void ObserveValue(NSString keyPath, NSObject control, NSDictionary change, IntPtr context)
+        public override void ObserveValue(NSString keyPath, NSObject ofObject, NSDictionary change, IntPtr context)
         {
             // These three key paths all refresh the credential controls. The early return keeps
             // them from reaching the base class.
             if (keyPath == "DisplayModeValue" || keyPath == "CredentialSourceModeValue" || keyPath == "CredentialConnectionID")
             {
-                if (control == ConnectionModel)
+                if (ofObject == ConnectionModel)
                 {
                     UpdateShowEmbededCredentialButton();
                     UpdateFormForCredentialMode();
@@ -773,7 +773,7 @@ namespace Daldevel.RemoteDesktopManager
             }
             if (keyPath == "Connection.DisplayMode")
             {
-                if (control == ConnectionModel)
+                if (ofObject == ConnectionModel)
                 {
                     // Monitor selection is enabled only for types that support dual monitors, and
                     // only when the entry is neither docked nor in the tab bar.
@@ -785,7 +785,7 @@ namespace Daldevel.RemoteDesktopManager
             }
             if (keyPath == "TransportTypeValue")
             {
-                if (control == ConnectionModel)
+                if (ofObject == ConnectionModel)
                 {
                     // The new value arrives as an NSNumber. A missing value is ignored, and the
                     // modes stay as they were.
@@ -799,7 +799,7 @@ namespace Daldevel.RemoteDesktopManager
                 }
             }
 
-            base.ObserveValue(keyPath, control, change, context);
+            base.ObserveValue(keyPath, ofObject, change, context);
         }
         public override bool OnBeforeOKClick()
         {
@@ -989,7 +989,7 @@ namespace Daldevel.RemoteDesktopManager
             SupportEmbedded = Kernel.ConnectionTypeService.SupportEmbedded(Connection.ConnectionType, Connection.ConnectionSubType, selectedValue);
             SupportExternal = Kernel.ConnectionTypeService.SupportExternal(Connection.ConnectionType, Connection.ConnectionSubType, selectedValue);
 
-            var availableDisplayModes = new List<ConnectionDisplayMode>();
+            var removedDisplayModes = new List<ConnectionDisplayMode>();
 
             // The list holds the modes to remove. Example: if external display is unsupported,
             // External is removed and an External selection moves to Docked. If external is
@@ -997,31 +997,31 @@ namespace Daldevel.RemoteDesktopManager
             // selection moves to External.
             if (!SupportExternal)
             {
-                availableDisplayModes.Add(ConnectionDisplayMode.External);
+                removedDisplayModes.Add(ConnectionDisplayMode.External);
 
                 if (ConnectionModel.DisplayModeValue.Value == (int)ConnectionDisplayMode.External)
                 {
-                    var ar = ConnectionModel.AvailableDisplayModes.ToManagedArray();
-                    ConnectionModel.DisplayModeValue = ar.FirstOrDefault(x => x.Value == (int)ConnectionDisplayMode.Docked);
+                    var displayModes = ConnectionModel.AvailableDisplayModes.ToManagedArray();
+                    ConnectionModel.DisplayModeValue = displayModes.FirstOrDefault(x => x.Value == (int)ConnectionDisplayMode.Docked);
                 }
             }
             else
             {
                 if (!SupportEmbedded)
                 {
-                    availableDisplayModes.Add(ConnectionDisplayMode.Docked);
-                    availableDisplayModes.Add(ConnectionDisplayMode.MMTabBar);
+                    removedDisplayModes.Add(ConnectionDisplayMode.Docked);
+                    removedDisplayModes.Add(ConnectionDisplayMode.MMTabBar);
                     if (ConnectionModel.DisplayModeValue.Value != (int)ConnectionDisplayMode.External)
                     {
-                        var ar = ConnectionModel.AvailableDisplayModes.ToManagedArray();
-                        ConnectionModel.DisplayModeValue = ar.FirstOrDefault(x => x.Value == (int)ConnectionDisplayMode.External);
+                        var displayModes = ConnectionModel.AvailableDisplayModes.ToManagedArray();
+                        ConnectionModel.DisplayModeValue = displayModes.FirstOrDefault(x => x.Value == (int)ConnectionDisplayMode.External);
                     }
                 }
             }
 
             // The available modes are the model's modes minus those listed above.
-            var ar2 = ConnectionModel.AvailableDisplayModes.ToManagedArray().Where(a => availableDisplayModes.Contains((ConnectionDisplayMode)a.Value) == false);
-            AvailableDisplayModes = NSArray.FromNSObjects(ar2.ToArray());
+            var remainingDisplayModes = ConnectionModel.AvailableDisplayModes.ToManagedArray().Where(a => removedDisplayModes.Contains((ConnectionDisplayMode)a.Value) == false);
+            AvailableDisplayModes = NSArray.FromNSObjects(remainingDisplayModes.ToArray());
         }
 
         void UpdateShowEmbededCredentialButton()
@@ -1046,7 +1046,7 @@ namespace Daldevel.RemoteDesktopManager
 
         void SetFirstResponder()
         {
-            bool test = txtName.BecomeFirstResponder();
+            txtName.BecomeFirstResponder();
         }
     }
 }

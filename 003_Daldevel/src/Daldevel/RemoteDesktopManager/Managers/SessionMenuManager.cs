@@ -23,7 +23,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			var controlStates = new ConnectionControlStates(source);
 
 			var isReady = IsReady;
-			var isReadyOrOffline = IsReadyOrOffline;
 
 			SetControlLabels(controlStates.CurrentConnections, controlStates);
 
@@ -33,8 +32,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			// CopyUserName turns off only the password flag. Any other mode leaves both flags on.
 			var copyUserName = OptionManager.Options.CredentialCopyOption != CredentialCopyOptionMode.DoNotCopy;
 			var copyPassword = OptionManager.Options.CredentialCopyOption != CredentialCopyOptionMode.CopyUserName;
-
-			var customSecurity = SecurityService.CustomSecurity;
 
 			// This requires a single data entry or credential entry selection. The same flag is
 			// later negated to hide Rename, so Rename is never offered while the user name copy
@@ -65,7 +62,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			{
 				if (controlStates.SingleConnection != controlStates.ConnectionWithGroup)
 				{
-					var copyCredentialPasswordWithGroup = ActionManager.CanCopyPassword(controlStates.ConnectionWithGroup);
+					ActionManager.CanCopyPassword(controlStates.ConnectionWithGroup);
 				}
 			}
 
@@ -165,8 +162,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
 			// When multiple RDP sessions are selected and the option to disable log off on
 			// multiple selection is set, this hides single log off and disables log off all.
-			var oneButtonAllConnectionMute = controlStates.CurrentConnections.Length > 1 && OptionManager.Options.RDPLogOffDisableOnMultipleSelection;
-			MnuLogOff.Visible = controlStates.SupportLogOff && controlStates.CanCloseConnection && controlStates.LogOffEnabled && !oneButtonAllConnectionMute && !controlStates.IsDataEntry;
+			var logOffDisabledOnMultipleSelection = controlStates.CurrentConnections.Length > 1 && OptionManager.Options.RDPLogOffDisableOnMultipleSelection;
+			MnuLogOff.Visible = controlStates.SupportLogOff && controlStates.CanCloseConnection && controlStates.LogOffEnabled && !logOffDisabledOnMultipleSelection && !controlStates.IsDataEntry;
 
 			var isFocusSupported = ConnectionManager.CanFocusConnection(controlStates.CurrentConnections);
 
@@ -180,7 +177,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuClose.Enabled = closeAvailable;
 			MnuCloseAll.Visible = (ApplicationService.IsRemoteDesktopManager && controlStates.IsGroupSelected) ? ConnectionManager.CanCloseConnections(controlStates.CurrentConnections) && controlStates.CurrentConnections.Count() > 1 : false;
 			MnuLogOffAll.Visible = (ApplicationService.IsRemoteDesktopManager && controlStates.IsGroupSelected) ? ConnectionManager.CanLogOffConnections(controlStates.CurrentConnections) : false;
-			MnuLogOffAll.Enabled = !oneButtonAllConnectionMute;
+			MnuLogOffAll.Enabled = !logOffDisabledOnMultipleSelection;
 
 			MnuReconnect.Visible = !controlStates.IsDataEntry && OpenedConnectionManager.IsOpenedEmbedded(controlStates.Connection);
 			MnuReconnect.Enabled = MnuClose.Enabled && isReadyOrOfflineAndLicenseNotExpired;
@@ -215,7 +212,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuAddTodo.Enabled = OfflineService.IsOnlineOrWritableOffline && controlStates.IsSingle && ConnectionService.DataSource.Todo.IsSupported && !PrivateConnectionService.IsCurrent;
 			MnuAddTodo.Visible = TodoManager.IsSupported && (controlStates.IsSingle || controlStates.IsGroupSelected) && !controlStates.IsChildSelected;
 
-			var remoteCommand = RemoteCommandService.SupportsRemoteCommands(controlStates.Connection);
+			RemoteCommandService.SupportsRemoteCommands(controlStates.Connection);
 
 			MnuViewInformation.Visible = !controlStates.IsExternalRepository && SecurityManager.CanViewInformations;
 			MnuViewInformation.Enabled = controlStates.CurrentConnectionSupported && controlStates.IsSingle && !controlStates.IsSessionScriptTools;
@@ -312,8 +309,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			// or for a group with a VPN.
 			MnuOpenShareFolders.Enabled = IsExecutionSupported && controlStates.IsSingle && controlStates.HasConnection && !string.IsNullOrEmpty(controlStates.Connection.Host) && (!controlStates.SupportOpen || controlStates.IsDocument || (controlStates.IsGroupSelected && controlStates.ConnectionWithGroup != null && controlStates.ConnectionWithGroup.VPN.Mode != VPNMode.None));
 
-			var vpnVisible = controlStates.IsVPNVisible && (controlStates.SupportOpen || controlStates.IsSingle || (controlStates.IsGroupSelected && controlStates.ConnectionWithGroup != null && controlStates.ConnectionWithGroup.VPN.Mode != VPNMode.None));
-
 			MnuVPN.Visible = false;
 			MnuVPN.Enabled = false;
 
@@ -326,7 +321,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuVPNClose.Visible = false;
 			MnuVPNClose.Enabled = false;
 
-			var addStateEnabled = SecurityManager.CanAdd;
 			// Cloning requires a non-root selection with a group context, add rights, and no data
 			// embedded in an attachment.
 			var manualAddEnabled = !controlStates.IsRootSelected && controlStates.ConnectionWithGroup != null && controlStates.CanAdd && !controlStates.HasEmbeddedDataInAttachment;
@@ -371,9 +365,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			// For one selected entry, the session type must support user settings. Multiple or
 			// empty selections pass this check, and the Length and HasConnection checks on the
 			// next lines handle them.
-			var connectionEntry = controlStates.CurrentConnections.Length == 1 ? controlStates.IsSessionType && ConnectionTypeService.SupportUserSettings(controlStates.Connection.ConnectionType, controlStates.Connection.ConnectionSubType) : true;
-			MnuBatchEditConnectionOverride.Enabled = (ConnectionOverrideService.ConnectionUserOverrideEnabled && controlStates.CurrentConnections.Length > 0 && controlStates.HasConnection) && connectionEntry && ConnectionService.DataSourceSettings != null && ConnectionService.DataSourceSettings.AllowUserSpecificSettings && !PrivateConnectionService.IsCurrent && isReady;
-			MnuBatchEditConnectionLocalOverride.Enabled = (ConnectionOverrideService.ConnectionLocalOverrideEnabled && controlStates.CurrentConnections.Length > 0 && controlStates.HasConnection) && connectionEntry && ConnectionService.DataSourceSettings != null && ConnectionService.DataSourceSettings.AllowLocalSpecificSettings && !PrivateConnectionService.IsCurrent && isReady;
+			var supportsUserSettings = controlStates.CurrentConnections.Length == 1 ? controlStates.IsSessionType && ConnectionTypeService.SupportUserSettings(controlStates.Connection.ConnectionType, controlStates.Connection.ConnectionSubType) : true;
+			MnuBatchEditConnectionOverride.Enabled = (ConnectionOverrideService.ConnectionUserOverrideEnabled && controlStates.CurrentConnections.Length > 0 && controlStates.HasConnection) && supportsUserSettings && ConnectionService.DataSourceSettings != null && ConnectionService.DataSourceSettings.AllowUserSpecificSettings && !PrivateConnectionService.IsCurrent && isReady;
+			MnuBatchEditConnectionLocalOverride.Enabled = (ConnectionOverrideService.ConnectionLocalOverrideEnabled && controlStates.CurrentConnections.Length > 0 && controlStates.HasConnection) && supportsUserSettings && ConnectionService.DataSourceSettings != null && ConnectionService.DataSourceSettings.AllowLocalSpecificSettings && !PrivateConnectionService.IsCurrent && isReady;
 
 			// With nothing selected, this can move the current group itself; otherwise it needs
 			// edit and move rights.
@@ -478,7 +472,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			MnuTraceRouteConnection.Enabled = hasHost;
 			MnuTraceRouteConnection.Visible = SessionToolManager.IsNativeSessionToolVisible(controlStates.Connection, MnuTraceRouteConnection.Tag as String);
 
-			var canExecuteInventoryReport = SecurityRoleService.CanExecuteInventoryReport(controlStates.SingleConnection);
+			SecurityRoleService.CanExecuteInventoryReport(controlStates.SingleConnection);
 
 			MnuServerHomePage.Enabled = false;
 
