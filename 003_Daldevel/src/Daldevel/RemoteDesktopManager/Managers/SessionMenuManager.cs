@@ -58,14 +58,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			// is.
 			var offlineAvailable = controlStates.IsAllowOffline || !OfflineManager.IsOffline;
 
-			if (controlStates.ConnectionWithGroup != null)
-			{
-				if (controlStates.SingleConnection != controlStates.ConnectionWithGroup)
-				{
-					ActionManager.CanCopyPassword(controlStates.ConnectionWithGroup);
-				}
-			}
-
 			MnuDataEntryOpenUrl.Visible = controlStates.CanOpenUrl;
 			MnuDataEntryOpenUrl.Enabled = isReadyAndLicenseNotExpired && isCheckOutReady && controlStates.CurrentConnectionSupported && controlStates.IsDataEntry && controlStates.IsSingle && !String.IsNullOrEmpty(controlStates.SingleConnection.DataEntry.Url) && controlStates.IsRequiredCheckOutFulfilled;
 			// The user name flag and the password flag must both be on, and entries whose common
@@ -211,8 +203,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
 			MnuAddTodo.Enabled = OfflineService.IsOnlineOrWritableOffline && controlStates.IsSingle && ConnectionService.DataSource.Todo.IsSupported && !PrivateConnectionService.IsCurrent;
 			MnuAddTodo.Visible = TodoManager.IsSupported && (controlStates.IsSingle || controlStates.IsGroupSelected) && !controlStates.IsChildSelected;
-
-			RemoteCommandService.SupportsRemoteCommands(controlStates.Connection);
 
 			MnuViewInformation.Visible = !controlStates.IsExternalRepository && SecurityManager.CanViewInformations;
 			MnuViewInformation.Enabled = controlStates.CurrentConnectionSupported && controlStates.IsSingle && !controlStates.IsSessionScriptTools;
@@ -471,8 +461,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
 			MnuTraceRouteConnection.Enabled = hasHost;
 			MnuTraceRouteConnection.Visible = SessionToolManager.IsNativeSessionToolVisible(controlStates.Connection, MnuTraceRouteConnection.Tag as String);
-
-			SecurityRoleService.CanExecuteInventoryReport(controlStates.SingleConnection);
 
 			MnuServerHomePage.Enabled = false;
 
